@@ -1,0 +1,7 @@
+namespace BelleRio.Mobile.Shared
+{
+    public interface ICopyAFile
+    {
+        void Copy ();
+    }
+}

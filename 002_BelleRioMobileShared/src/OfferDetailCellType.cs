@@ -1,0 +1,9 @@
+namespace BelleRio.Mobile.Shared
+{
+    public enum OfferDetailCellType
+    {
+        OfferImage,
+        OfferDescription,
+        OfferTermsButton
+    }
+}
