@@ -1,6 +1,6 @@
 using System;
 
-using DBField = BelleRio.Mobile.Shared.ProductProviderOptions.DatabaseField;
+using DBField = BelleRio.Mobile.Shared.DBField;
 
 // Patibility with the C# version Xamarin uses for android builds
 #pragma warning disable 3008

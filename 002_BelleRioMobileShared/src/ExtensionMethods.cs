@@ -4,8 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Mono.Data.Sqlite;
 
-using ProviderOptions = BelleRio.Mobile.Shared.ProductProviderOptions;
-using DBField = BelleRio.Mobile.Shared.ProductProviderOptions.DatabaseField;
+using DBField = BelleRio.Mobile.Shared.DBField;
 
 namespace BelleRio.Mobile.Shared
 {
@@ -50,7 +49,12 @@ namespace BelleRio.Mobile.Shared
             {
                 throw new ArgumentException("Invalid fieldName (could not map to a known alias): " + value);
             }
-            return value == DBNull.Value ? defaultValue : (T) Convert.ChangeType(value, typeof(T));
+            return value == DBNull.Value ? defaultValue : (T) Convert.ChangeType(value, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
+        }
+
+        public static T GetValueWithDefault<T>(this SqliteDataReader reader, DBField fieldName)
+        {
+            return reader.GetValueWithDefault(fieldName, default(T));
         }
 
         public static string EncodeUrlForImageResizer(this string url)

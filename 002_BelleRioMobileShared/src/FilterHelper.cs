@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using BelleRio.Mobile.Pages;
 
 namespace BelleRio.Mobile.Shared
 {

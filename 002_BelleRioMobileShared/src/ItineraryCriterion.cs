@@ -1,5 +1,4 @@
-using ProviderOptions = BelleRio.Mobile.Shared.ProductProviderOptions;
-using DBField = BelleRio.Mobile.Shared.ProductProviderOptions.DatabaseField;
+using DBField = BelleRio.Mobile.Shared.DBField;
 
 // Patibility with the C# version Xamarin uses for android builds
 #pragma warning disable 3008

@@ -1,5 +1,4 @@
 using System;
-using BelleRio.Mobile.Shared.Support.Parsers;
 
 namespace BelleRio.Mobile.Shared
 {
