@@ -12,7 +12,7 @@ namespace BelleRio.Mobile.Shared
         public int BytesReceived { get; private set; }
         public float PercentComplete
         {
-            get { return ((float)BytesReceived)/TotalBytes; }
+            get { return ((float)BytesReceived)/TotalBytes * 100; }
         }
         public bool IsFinished
         {

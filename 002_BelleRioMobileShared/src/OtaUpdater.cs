@@ -25,7 +25,7 @@ namespace BelleRio.Mobile.Shared
         public async Task<DownloadDatabaseAsyncResponse> DownloadOtaUpdateAsync(OtaMetaData metaData, IProgress<DownloadDataProgress> progessReporter,
             CancellationToken cancellationToken)
         {
-            var response = new DownloadDatabaseAsyncResponse();
+            var response = new DownloadDatabaseAsyncResponse { Cancelled = cancellationToken.IsCancellationRequested };
             int currentAttemptNumber = 0;
             while (!response.Success && (currentAttemptNumber < MaxDownloadAttempts && !cancellationToken.IsCancellationRequested))
             {
@@ -67,7 +67,7 @@ namespace BelleRio.Mobile.Shared
         public void ReplaceDatabase(string dbPath, byte[] newDb)
         {
             var dbHelper = new SQLiteHelper(dbPath);
-            string dbBackupPath = Path.Combine(Path.GetDirectoryName(dbPath), Path.GetTempFileName());
+            string dbBackupPath = Path.Combine(Path.GetDirectoryName(dbPath), Path.GetRandomFileName());
 
             try
             {

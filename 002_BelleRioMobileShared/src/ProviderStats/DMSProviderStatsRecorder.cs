@@ -18,7 +18,7 @@ namespace BelleRio.Mobile.Shared.ProviderStats
 		    {
 		        throw new ArgumentNullException("statsHost");
 		    }
-            if (string.IsNullOrWhiteSpace("channelID"))
+            if (string.IsNullOrWhiteSpace(channelID))
             {
                 throw new ArgumentException("channelID must not be null, empty, or whitespace");
             }
