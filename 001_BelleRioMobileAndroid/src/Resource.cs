@@ -160,6 +160,54 @@ namespace BelleRio.Mobile.Android
 			// aapt resource value: 0x7f02002b
 			public const int wildlife = 2130837547;
 			
+			// aapt resource value: 0x7f02002c
+			public const int FilterButtonState = 2130837548;
+			
+			// aapt resource value: 0x7f02002d
+			public const int back = 2130837549;
+			
+			// aapt resource value: 0x7f02002e
+			public const int back_button = 2130837550;
+			
+			// aapt resource value: 0x7f02002f
+			public const int balloon_overlay = 2130837551;
+			
+			// aapt resource value: 0x7f020030
+			public const int carat = 2130837552;
+			
+			// aapt resource value: 0x7f020031
+			public const int greenBox = 2130837553;
+			
+			// aapt resource value: 0x7f020032
+			public const int listview_tab = 2130837554;
+			
+			// aapt resource value: 0x7f020033
+			public const int loading = 2130837555;
+			
+			// aapt resource value: 0x7f020034
+			public const int no_image_list = 2130837556;
+			
+			// aapt resource value: 0x7f020035
+			public const int pin_map_location_blue = 2130837557;
+			
+			// aapt resource value: 0x7f020036
+			public const int pin_map_location_red = 2130837558;
+			
+			// aapt resource value: 0x7f020037
+			public const int star = 2130837559;
+			
+			// aapt resource value: 0x7f020038
+			public const int starYellow = 2130837560;
+			
+			// aapt resource value: 0x7f020039
+			public const int textview_background = 2130837561;
+			
+			// aapt resource value: 0x7f02003a
+			public const int whiteBox = 2130837562;
+			
+			// aapt resource value: 0x7f02003b
+			public const int youarehere = 2130837563;
+			
 			static Drawable()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -423,6 +471,180 @@ namespace BelleRio.Mobile.Android
 			// aapt resource value: 0x7f06003a
 			public const int widget29 = 2131099706;
 			
+			// aapt resource value: 0x7f060054
+			public const int CarouselItemImageView = 2131099732;
+			
+			// aapt resource value: 0x7f060055
+			public const int CarouselItemTextView = 2131099733;
+			
+			// aapt resource value: 0x7f060056
+			public const int Item2 = 2131099734;
+			
+			// aapt resource value: 0x7f060057
+			public const int Item3 = 2131099735;
+			
+			// aapt resource value: 0x7f060058
+			public const int Item8 = 2131099736;
+			
+			// aapt resource value: 0x7f060059
+			public const int LinearLayoutEmpty = 2131099737;
+			
+			// aapt resource value: 0x7f06005a
+			public const int LinearLayoutForFilters = 2131099738;
+			
+			// aapt resource value: 0x7f06005b
+			public const int Map = 2131099739;
+			
+			// aapt resource value: 0x7f06005c
+			public const int ProductDetailTitlebarLayout = 2131099740;
+			
+			// aapt resource value: 0x7f06005d
+			public const int ProductList = 2131099741;
+			
+			// aapt resource value: 0x7f06005e
+			public const int btnUpdateCancel = 2131099742;
+			
+			// aapt resource value: 0x7f06005f
+			public const int guideCarouselImage = 2131099743;
+			
+			// aapt resource value: 0x7f060060
+			public const int guideCarouselTitle = 2131099744;
+			
+			// aapt resource value: 0x7f060061
+			public const int includedTitlebar = 2131099745;
+			
+			// aapt resource value: 0x7f060062
+			public const int itemTextView = 2131099746;
+			
+			// aapt resource value: 0x7f060063
+			public const int itinerary_text = 2131099747;
+			
+			// aapt resource value: 0x7f060064
+			public const int ivList = 2131099748;
+			
+			// aapt resource value: 0x7f060065
+			public const int offerslistdescription = 2131099749;
+			
+			// aapt resource value: 0x7f060066
+			public const int offerslistheading = 2131099750;
+			
+			// aapt resource value: 0x7f060067
+			public const int offerslistimage = 2131099751;
+			
+			// aapt resource value: 0x7f060068
+			public const int productDetailAddressLabel = 2131099752;
+			
+			// aapt resource value: 0x7f060069
+			public const int productDetailAddressLayout = 2131099753;
+			
+			// aapt resource value: 0x7f06006a
+			public const int productDetailCategory = 2131099754;
+			
+			// aapt resource value: 0x7f06006b
+			public const int productDetailDateTimeLabel = 2131099755;
+			
+			// aapt resource value: 0x7f06006c
+			public const int productDetailDateTimeLayout = 2131099756;
+			
+			// aapt resource value: 0x7f06006d
+			public const int productDetailDescription = 2131099757;
+			
+			// aapt resource value: 0x7f06006e
+			public const int productDetailEmail = 2131099758;
+			
+			// aapt resource value: 0x7f06006f
+			public const int productDetailEmailLabel = 2131099759;
+			
+			// aapt resource value: 0x7f060070
+			public const int productDetailEmailLayout = 2131099760;
+			
+			// aapt resource value: 0x7f060071
+			public const int productDetailGuidePricesLayout = 2131099761;
+			
+			// aapt resource value: 0x7f060072
+			public const int productDetailImageGallery = 2131099762;
+			
+			// aapt resource value: 0x7f060073
+			public const int productDetailItinLayout = 2131099763;
+			
+			// aapt resource value: 0x7f060074
+			public const int productDetailName = 2131099764;
+			
+			// aapt resource value: 0x7f060075
+			public const int productDetailNavigate = 2131099765;
+			
+			// aapt resource value: 0x7f060076
+			public const int productDetailOfferContainer = 2131099766;
+			
+			// aapt resource value: 0x7f060077
+			public const int productDetailOfferDescription = 2131099767;
+			
+			// aapt resource value: 0x7f060078
+			public const int productDetailOfferImage = 2131099768;
+			
+			// aapt resource value: 0x7f060079
+			public const int productDetailOfferLayout = 2131099769;
+			
+			// aapt resource value: 0x7f06007a
+			public const int productDetailOfferTitle = 2131099770;
+			
+			// aapt resource value: 0x7f06007b
+			public const int productDetailPhone = 2131099771;
+			
+			// aapt resource value: 0x7f06007c
+			public const int productDetailPhoneLabel = 2131099772;
+			
+			// aapt resource value: 0x7f06007d
+			public const int productDetailPhoneLayout = 2131099773;
+			
+			// aapt resource value: 0x7f06007e
+			public const int productDetailPriceLabel = 2131099774;
+			
+			// aapt resource value: 0x7f06007f
+			public const int productDetailPriceLayout = 2131099775;
+			
+			// aapt resource value: 0x7f060080
+			public const int productDetailRating = 2131099776;
+			
+			// aapt resource value: 0x7f060081
+			public const int productDetailWebsite = 2131099777;
+			
+			// aapt resource value: 0x7f060082
+			public const int productDetailWebsiteLabel = 2131099778;
+			
+			// aapt resource value: 0x7f060083
+			public const int productDetailWebsiteLayout = 2131099779;
+			
+			// aapt resource value: 0x7f060084
+			public const int productListCustomDetail = 2131099780;
+			
+			// aapt resource value: 0x7f060085
+			public const int productListTitle = 2131099781;
+			
+			// aapt resource value: 0x7f060086
+			public const int profile_pic = 2131099782;
+			
+			// aapt resource value: 0x7f060087
+			public const int progressBar1 = 2131099783;
+			
+			// aapt resource value: 0x7f060088
+			public const int text2 = 2131099784;
+			
+			// aapt resource value: 0x7f060089
+			public const int text3 = 2131099785;
+			
+			// aapt resource value: 0x7f06008a
+			public const int titleBarButton2Layout = 2131099786;
+			
+			// aapt resource value: 0x7f06008b
+			public const int titleBarButtonsLayout = 2131099787;
+			
+			// aapt resource value: 0x7f06008c
+			public const int title_text = 2131099788;
+			
+			// aapt resource value: 0x7f06008d
+			public const int txtTitle = 2131099789;
+			
 			static Id()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -490,6 +712,57 @@ namespace BelleRio.Mobile.Android
 			
 			// aapt resource value: 0x7f030012
 			public const int updateavailable = 2130903058;
+			
+			// aapt resource value: 0x7f030013
+			public const int CarouselItem = 2130903059;
+			
+			// aapt resource value: 0x7f030014
+			public const int ItineraryList = 2130903060;
+			
+			// aapt resource value: 0x7f030015
+			public const int ListItemTemplate = 2130903061;
+			
+			// aapt resource value: 0x7f030016
+			public const int MyTitleBar = 2130903062;
+			
+			// aapt resource value: 0x7f030017
+			public const int OfferDetail = 2130903063;
+			
+			// aapt resource value: 0x7f030018
+			public const int ProductDetail = 2130903064;
+			
+			// aapt resource value: 0x7f030019
+			public const int ProductDetailOffer = 2130903065;
+			
+			// aapt resource value: 0x7f03001a
+			public const int ProductDetailTitlebar = 2130903066;
+			
+			// aapt resource value: 0x7f03001b
+			public const int ProductList = 2130903067;
+			
+			// aapt resource value: 0x7f03001c
+			public const int ProductListItem = 2130903068;
+			
+			// aapt resource value: 0x7f03001d
+			public const int ProductListTabs = 2130903069;
+			
+			// aapt resource value: 0x7f03001e
+			public const int ProductLocationsMap = 2130903070;
+			
+			// aapt resource value: 0x7f03001f
+			public const int ProductTitle = 2130903071;
+			
+			// aapt resource value: 0x7f030020
+			public const int SuggestedItineraryListItem = 2130903072;
+			
+			// aapt resource value: 0x7f030021
+			public const int guidecarouselitem = 2130903073;
+			
+			// aapt resource value: 0x7f030022
+			public const int offerslistitem = 2130903074;
+			
+			// aapt resource value: 0x7f030023
+			public const int tab_listview = 2130903075;
 			
 			static Layout()
 			{
@@ -570,6 +843,33 @@ namespace BelleRio.Mobile.Android
 			// aapt resource value: 0x7f080010
 			public const int SuggestedItinerariesSectionHeading = 2131230736;
 			
+			// aapt resource value: 0x7f080011
+			public const int ProductDetailEmailSubject = 2131230737;
+			
+			// aapt resource value: 0x7f080012
+			public const int ProductListEmptyText = 2131230738;
+			
+			// aapt resource value: 0x7f080013
+			public const int ProductListFilterTitlebarText = 2131230739;
+			
+			// aapt resource value: 0x7f080014
+			public const int ProductListLoadingDialog = 2131230740;
+			
+			// aapt resource value: 0x7f080015
+			public const int ProductListTabText1 = 2131230741;
+			
+			// aapt resource value: 0x7f080016
+			public const int ProductListTabText2 = 2131230742;
+			
+			// aapt resource value: 0x7f080017
+			public const int YouAreHereMarkerTitle = 2131230743;
+			
+			// aapt resource value: 0x7f080018
+			public const int itinerary_description1 = 2131230744;
+			
+			// aapt resource value: 0x7f080019
+			public const int itinerary_description2 = 2131230745;
+			
 			static String()
 			{
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -598,6 +898,12 @@ namespace BelleRio.Mobile.Android
 			
 			// aapt resource value: 0x7f070000
 			public const int Theme_Splash = 2131165184;
+			
+			// aapt resource value: 0x7f070006
+			public const int FilterButton = 2131165190;
+			
+			// aapt resource value: 0x7f070007
+			public const int MapInfoView = 2131165191;
 			
 			static Style()
 			{
