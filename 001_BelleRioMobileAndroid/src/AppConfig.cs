@@ -150,6 +150,16 @@ namespace BelleRio.Mobile.Android
             return global::Android.Util.TypedValue.ApplyDimension(fromType, value, context.Resources.DisplayMetrics);
         }
 
+        public static int ConvertPixelsToDp(int pixelValue, Activity context)
+        {
+            return (int)(pixelValue / context.Resources.DisplayMetrics.Density);
+        }
+
+        public static int ConvertDPToPixels(int dpValue, Activity context)
+        {
+            return (int)ToPixels(context, dpValue, global::Android.Util.ComplexUnitType.Dip);
+        }
+
         public static global::Android.Graphics.Bitmap GetRemoteImage(string url)
         {
             if (string.IsNullOrWhiteSpace(url))

@@ -35,7 +35,7 @@ namespace BelleRio.Mobile.Android
 	        IRetrieveProducts provider = new SQLiteProductRetriever(new AppConfig().GetSystemDatabasePath());
 
 	        items = provider.GetProducts(DataHelper.GetProductCriteria(section.ProductTypes, section.CategoryGroupsIfAny, _productSectionKey),
-	                                     AppConfig.Sections[productSectionKey].Sorters);
+	                                     AppConfig.Sections[productSectionKey].Sorters, null, false);
 		}
 
         public CustomListAdapter(Activity context, string searchTerms) : base()
@@ -52,7 +52,7 @@ namespace BelleRio.Mobile.Android
 
             string[] sortBy = {"LISTINGLEVELDESC", "ALPHAASC"};
 
-            items = provider.GetProducts(criterion, sortBy);
+            items = provider.GetProducts(criterion, sortBy, null, false);
         }
 
         public override int Count

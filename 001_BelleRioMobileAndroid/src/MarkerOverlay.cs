@@ -84,7 +84,7 @@ namespace BelleRio.Mobile.Android
                 DMSProviderStatsRecorder recorder = new DMSProviderStatsRecorder(new Uri(AppConfig.Settings.ProvStatsHost),
                                                                                  AppConfig.Settings.ProvStatsChannelAndroid);
 
-                recorder.RecordSingleProviderStat(System.Convert.ToInt32(_infoWindow.Tag), ProviderStatType.ProductSummary);
+                recorder.RecordSingleProviderStat(System.Convert.ToInt32(_infoWindow.Tag), ProviderStatType.LocationMapViewed);
             }
 
             return true;

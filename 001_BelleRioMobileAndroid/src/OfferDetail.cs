@@ -43,7 +43,7 @@ namespace BelleRio.Mobile.Android
             addBackButton(layout);
 
             var key = this.Intent.GetIntExtra(
-                "offerkey",
+                "offerKey",
                 0);
 
             var provider = new SQLiteProductRetriever(new AppConfig().GetSystemDatabasePath());

@@ -97,7 +97,7 @@ namespace BelleRio.Mobile.Android
                                                                              Util.EncodeUrlForImageResizer(imgFilePath));
 
                                          var image = listitem.FindViewById<ImageView>(Resource.Id.offerslistimage);
-                                         Util.LoadImageIntoView(_context, image, imgResizeUrl, scaleType: ImageView.ScaleType.CenterCrop);
+                                         Util.LoadImageIntoView(_context, image, imgResizeUrl, Resource.Drawable.no_image_list, 80, 80, global::Android.Util.ComplexUnitType.Dip, ImageView.ScaleType.CenterCrop);
 
                                          return listitem;
                                      });

@@ -60,8 +60,8 @@ namespace BelleRio.Mobile.Android {
 
 			// Both stats are recorded before the lookup, so they are counted even when no product
 			// is found.
-			_statsRecorder.RecordSingleProviderStat(productKey, ProviderStatType.ProductDetail);
-			_statsRecorder.RecordSingleProviderStat(productKey, ProviderStatType.Impression);
+			_statsRecorder.RecordSingleProviderStat(productKey, ProviderStatType.ProductDetailsDisplayed);
+			_statsRecorder.RecordSingleProviderStat(productKey, ProviderStatType.ProductDisplayedInList);
 			
 			var metrics = Resources.DisplayMetrics;
 			int width = metrics.WidthPixels;
@@ -155,7 +155,7 @@ namespace BelleRio.Mobile.Android {
 						_product.Initin = true;
 						
 						// Only adding counts as a stat. Removing records nothing.
-						_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.SaveItinerary);
+						_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.AddedToItinerary);
 					}
 				};
 
@@ -497,7 +497,7 @@ namespace BelleRio.Mobile.Android {
 
 					// This is reached only when one of the three StartActivity calls returned
 					// without throwing.
-					_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.DetailedDirections);
+					_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.MapGeneratedDirections);
 				}
 				else
 				{
@@ -526,7 +526,7 @@ namespace BelleRio.Mobile.Android {
 			
 			// The stat is recorded before StartActivity, so it counts even if no activity handles
 			// the URL.
-			_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.Website);
+			_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.ProductWebsiteViewed);
 
 			StartActivity(intent);
 		}
@@ -544,7 +544,7 @@ namespace BelleRio.Mobile.Android {
 	        // ActionDial opens the dialer with the number filled in. It does not place the call.
 	        var intent = new Intent(Intent.ActionDial, telephoneUri);
 			
-			_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.Phone);
+			_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.ProviderTelephoned);
 
 	        StartActivity(intent);
 		}
@@ -570,7 +570,7 @@ namespace BelleRio.Mobile.Android {
 				StartActivity(Intent.CreateChooser(intent, "Send mail..."));
 				// The stat is recorded only after the chooser starts without
 				// ActivityNotFoundException.
-				_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.Email);
+				_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.ProviderEmailed);
 			}
 			catch (ActivityNotFoundException ex)
 			{

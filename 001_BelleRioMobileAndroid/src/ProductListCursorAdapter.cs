@@ -45,48 +45,48 @@ namespace BelleRio.Mobile.Android
 		public override void BindView(View view, Context context, ICursor cursor)
 		{
 			
-			// int ProductID,
-			// int CategoryID,
-			// int Recommended,
+			// int LocalProductKey,
+			// int DMSProductKey,
+			// int ProductType,
 			// string Name,
-			// string ShortDescription,
-			// string ShortName,
-			// string DMSProductKey,
-			// string RefName,
-			// int Stars,
+			// string Address1,
+			// string PlaceName,
+			// string Category,
+			// string SecondaryCategories,
+			// int StarRating,
 			// double Latitude,
 			// double Longitude,
 			// List<ProductOpening> Openings,
-			// bool ExactOpenings,
-			// int OfferType
+			// bool Initin,
+			// int ListingLevel
 			
-		    int ProductID = cursor.GetInt(cursor.GetColumnIndex(DBField.ProductID.GetAlias()));
-			int CategoryID = cursor.GetInt(cursor.GetColumnIndex(DBField.CategoryID.GetAlias()));
-			int Recommended = cursor.GetInt(cursor.GetColumnIndex(DBField.Recommended.GetAlias()));
-			string Name = cursor.GetString(cursor.GetColumnIndex(DBField.Name.GetAlias()));
-			string ShortDescription = cursor.GetString(cursor.GetColumnIndex(DBField.ShortDescription.GetAlias()));
-			string ShortName = cursor.GetString(cursor.GetColumnIndex(DBField.ShortName.GetAlias()));
-			string DMSProductKey = cursor.GetString(cursor.GetColumnIndex(DBField.DMSProductKey.GetAlias()));
-			string RefName = cursor.GetString(cursor.GetColumnIndex(DBField.RefName.GetAlias()));
-			int Stars = cursor.GetInt(cursor.GetColumnIndex(DBField.Stars.GetAlias()));
+		    int LocalProductKey = cursor.GetInt(cursor.GetColumnIndex(DBField.LocalProductKey.GetAlias()));
+			int DMSProductKey = cursor.GetInt(cursor.GetColumnIndex(DBField.DMSProductKey.GetAlias()));
+			int ProductType = cursor.GetInt(cursor.GetColumnIndex(DBField.ProductType.GetAlias()));
+			string Name = cursor.GetString(cursor.GetColumnIndex(DBField.ProductName.GetAlias()));
+			string Address1 = cursor.GetString(cursor.GetColumnIndex(DBField.Address1.GetAlias()));
+			string PlaceName = cursor.GetString(cursor.GetColumnIndex(DBField.PlaceName.GetAlias()));
+			string Category = cursor.GetString(cursor.GetColumnIndex(DBField.PrimaryCategory.GetAlias()));
+			string SecondaryCategories = cursor.GetString(cursor.GetColumnIndex(DBField.SecondaryCategories.GetAlias()));
+			int Stars = cursor.GetInt(cursor.GetColumnIndex(DBField.StarRating.GetAlias()));
 			double Latitude = cursor.GetDouble(cursor.GetColumnIndex(DBField.Latitude.GetAlias()));
 			double Longitude = cursor.GetDouble(cursor.GetColumnIndex(DBField.Longitude.GetAlias()));
 			
 			var Openings = new List<BelleRio.Mobile.Shared.ProductOpening>() {
-				new ProductOpening(cursor.GetInt(cursor.GetColumnIndex(DBField.ExceptionClosed.GetAlias())) != 0, 
-				                   cursor.GetInt(cursor.GetColumnIndex(DBField.Start.GetAlias())), 
-				                   cursor.GetInt(cursor.GetColumnIndex(DBField.End.GetAlias())))
+				new ProductOpening(cursor.GetInt(cursor.GetColumnIndex(DBField.ProductOpeningOpen.GetAlias())) != 0, 
+				                   cursor.GetInt(cursor.GetColumnIndex(DBField.OpenFrom.GetAlias())), 
+				                   cursor.GetInt(cursor.GetColumnIndex(DBField.OpenTo.GetAlias())))
 			};
 			
-		 	var ExactOpenings = cursor.GetInt(cursor.GetColumnIndex(DBField.ExactOpenings.GetAlias())) !=0;
+		 	var Initin = cursor.GetInt(cursor.GetColumnIndex(DBField.InUserItinerary.GetAlias())) !=0;
 		 	
-			var OfferType = cursor.GetInt(cursor.GetColumnIndex(DBField.OfferType.GetAlias()));
+			var ListingLevel = cursor.GetInt(cursor.GetColumnIndex(DBField.ListingLevel.GetAlias()));
 			
 			var product = new global::BelleRio.Mobile.Shared.Product(
 				new Stub(
-					ProductID, CategoryID, Recommended, Name, ShortDescription, ShortName, DMSProductKey,
-					RefName, Stars, Latitude, Longitude, Openings,
-				    ExactOpenings, OfferType));
+					LocalProductKey, DMSProductKey, ProductType, Name, Address1, PlaceName, Category,
+					SecondaryCategories, Stars, Latitude, Longitude, Openings,
+				    Initin, ListingLevel));
 			
 			view.Tag = product.DMSProductKey;
 			
@@ -184,7 +184,7 @@ namespace BelleRio.Mobile.Android
 			}
 		
 			var c = (ICursor)this.GetItem(position);
-            var level = c.GetInt(c.GetColumnIndex(DBField.OfferType.GetAlias()));
+            var level = c.GetInt(c.GetColumnIndex(DBField.ListingLevel.GetAlias()));
 			
 			  if (level == 3) {
 			  	return 1;
