@@ -36,7 +36,7 @@ namespace BelleRio.Mobile.Shared
                 throw new ArgumentException("defaultValue must not be null or empty");
             }
 
-            return Get(key);
+            return IsDefined(key) ? Get(key) : defaultValue;
         }
 
         public static bool IsDefined(string key)
