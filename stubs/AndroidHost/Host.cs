@@ -29,6 +29,7 @@ namespace AndroidHost
         readonly Assembly _app;
         readonly Screen _screen = new Screen();
         Exception _crash;
+        bool _crashShown;
         bool _searchBoxOpen;
 
         class Record
@@ -56,7 +57,8 @@ namespace AndroidHost
         /// </summary>
         public static Host Start(string appFolder = null)
         {
-            appFolder = appFolder ?? Path.GetDirectoryName(typeof(Host).Assembly.Location);
+            appFolder = appFolder ?? new[] { Path.GetDirectoryName(typeof(Host).Assembly.Location), AppDomain.CurrentDomain.BaseDirectory }
+                .First(f => File.Exists(Path.Combine(f, "Properties", "AndroidManifest.xml")) || f == AppDomain.CurrentDomain.BaseDirectory);
             var manifest = XDocument.Load(Path.Combine(appFolder, "Properties", "AndroidManifest.xml")).Root;
             var app = FindApp(appFolder);
             var host = new Host(app);
@@ -106,7 +108,9 @@ namespace AndroidHost
         {
             if (_crash != null)
             {
-                return "The app has stopped: " + _crash + Environment.NewLine;
+                var shown = _crashShown;
+                _crashShown = true;
+                return "The app has stopped: " + (shown ? _crash.GetType().Name + ": " + _crash.Message : _crash.ToString()) + Environment.NewLine;
             }
             lock (_events)
             {
@@ -269,17 +273,17 @@ namespace AndroidHost
         {
             for (var v = view; v != null; v = v.Parent)
             {
-                if (v.Parent is AdapterView)
-                {
-                    Item((AdapterView)v.Parent, ((AdapterView)v.Parent).FirstPosition + v.Parent.Children.IndexOf(v));
-                    return;
-                }
                 if (v.HasClickListener || v is CompoundButton)
                 {
                     if (v.Enabled)
                     {
                         v.PerformClick();
                     }
+                    return;
+                }
+                if (v.Parent is AdapterView)
+                {
+                    Item((AdapterView)v.Parent, ((AdapterView)v.Parent).FirstPosition + v.Parent.Children.IndexOf(v));
                     return;
                 }
             }

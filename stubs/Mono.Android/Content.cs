@@ -369,7 +369,10 @@ namespace Android.Content.Res
             {
                 return null;
             }
-            return Directory.GetFiles(dir).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name || Path.GetFileName(f) == name);
+            // aapt takes file names in lower case; Xamarin keeps the file's own case for the constant.
+            var files = Directory.GetFiles(dir);
+            return files.FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name || Path.GetFileName(f) == name) ??
+                   files.FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), name, StringComparison.OrdinalIgnoreCase));
         }
 
         Dictionary<string, string> Strings
