@@ -510,14 +510,16 @@ namespace Android.Widget
             UpdateEmptyStatus();
         }
 
+        // With an empty view, either it or the list shows (Android's updateEmptyStatus).
         void UpdateEmptyStatus()
         {
-            var empty = _adapter == null || _adapter.Count == 0;
-            if (_emptyView != null)
+            if (_emptyView == null)
             {
-                _emptyView.Visibility = empty ? ViewStates.Visible : ViewStates.Gone;
+                return;
             }
-            Visibility = empty && _emptyView != null ? ViewStates.Gone : ViewStates.Visible;
+            var empty = _adapter == null || _adapter.Count == 0;
+            _emptyView.Visibility = empty ? ViewStates.Visible : ViewStates.Gone;
+            Visibility = empty ? ViewStates.Gone : ViewStates.Visible;
         }
 
         internal abstract IEnumerable<int> ShownPositions();
