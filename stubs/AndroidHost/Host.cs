@@ -279,6 +279,10 @@ namespace AndroidHost
                     {
                         v.PerformClick();
                     }
+                    else
+                    {
+                        Note("nothing happens: the view is disabled");
+                    }
                     return;
                 }
                 if (v.Parent is AdapterView)

@@ -147,7 +147,7 @@ namespace Android.Graphics
         {
             var buffer = new MemoryStream();
             stream.CopyTo(buffer);
-            return Decode(buffer.ToArray(), "decoded image", null);
+            return Decode(buffer.ToArray(), "(from a stream)", null);
         }
 
         static Bitmap Decode(byte[] data, string source, Options opts)
