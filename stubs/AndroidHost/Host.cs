@@ -273,6 +273,16 @@ namespace AndroidHost
         {
             for (var v = view; v != null; v = v.Parent)
             {
+                var map = v as MapView;
+                if (map != null)
+                {
+                    // A tap on the map away from its markers (its top left corner) goes to its overlays.
+                    foreach (var overlay in map.Overlays.Reverse().ToList())
+                    {
+                        overlay.OnTap(map.Projection.FromPixels(0, 0), map);
+                    }
+                    return;
+                }
                 if (v.HasClickListener || v is CompoundButton)
                 {
                     if (v.Enabled)

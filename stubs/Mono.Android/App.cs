@@ -15,8 +15,6 @@ namespace Android.App
     public sealed class ApplicationAttribute : Attribute
     {
         public string Icon { get; set; }
-        public string Label { get; set; }
-        public string Theme { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -26,7 +24,6 @@ namespace Android.App
         public string Icon { get; set; }
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
-        public bool NoHistory { get; set; }
         public ScreenOrientation ScreenOrientation { get; set; }
     }
 
@@ -39,7 +36,6 @@ namespace Android.App
         }
 
         public string[] Actions { get; private set; }
-        public string[] Categories { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -69,10 +65,6 @@ namespace Android.App
 
     public class Application : Context
     {
-        public Application()
-        {
-        }
-
         public Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }

@@ -78,10 +78,7 @@ namespace Android.Content
     [Flags]
     public enum ActivityFlags
     {
-        ClearTop = 67108864,
         NewTask = 268435456,
-        NoHistory = 1073741824,
-        SingleTop = 536870912,
     }
 
     public class Intent : Java.Lang.Object
@@ -94,7 +91,6 @@ namespace Android.Content
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
-        public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraIntent = "android.intent.extra.INTENT";
         public const string ExtraTitle = "android.intent.extra.TITLE";
 
@@ -155,8 +151,6 @@ namespace Android.Content
         }
 
         public Intent PutExtra(string name, int value) { ExtrasMap[name] = value; return this; }
-        public Intent PutExtra(string name, long value) { ExtrasMap[name] = value; return this; }
-        public Intent PutExtra(string name, bool value) { ExtrasMap[name] = value; return this; }
         public Intent PutExtra(string name, string value) { ExtrasMap[name] = value; return this; }
         public Intent PutExtra(string name, string[] value) { ExtrasMap[name] = value; return this; }
         internal Intent PutExtra(string name, Intent value) { ExtrasMap[name] = value; return this; }

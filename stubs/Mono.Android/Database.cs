@@ -33,7 +33,6 @@ namespace Android.Database.Sqlite
         OpenReadwrite = 0,
         OpenReadonly = 1,
         NoLocalizedCollators = 16,
-        CreateIfNecessary = 268435456,
     }
 
     public class SQLiteDatabase : Java.Lang.Object
@@ -51,7 +50,7 @@ namespace Android.Database.Sqlite
 
         public static SQLiteDatabase OpenDatabase(string path, ICursorFactory factory, DatabaseOpenFlags flags)
         {
-            if (!File.Exists(path) && (flags & DatabaseOpenFlags.CreateIfNecessary) == 0)
+            if (!File.Exists(path))
             {
                 throw new SQLiteException("unable to open database file " + path);
             }
@@ -87,11 +86,6 @@ namespace Android.Database.Sqlite
                     return new RowsCursor(columns, rows);
                 }
             }
-        }
-
-        public void Close()
-        {
-            _connection.Close();
         }
     }
 

@@ -55,7 +55,6 @@ namespace Android.GoogleMaps
         {
             public const int BottomCenter = 81;
             public const int ModeMap = 0;
-            public const int ModeView = 1;
 
             public LayoutParams(int width, int height, GeoPoint point, int alignment) : base(width, height)
             {

@@ -41,9 +41,7 @@ namespace Android.Graphics
     [Flags]
     public enum PaintFlags
     {
-        AntiAlias = 1,
         UnderlineText = 8,
-        StrikeThruText = 16,
     }
 
     public class Point : Java.Lang.Object
@@ -53,12 +51,6 @@ namespace Android.Graphics
 
         public Point()
         {
-        }
-
-        public Point(int x, int y)
-        {
-            X = x;
-            Y = y;
         }
     }
 
@@ -229,12 +221,9 @@ namespace Android.Util
         Px = 0,
         Dip = 1,
         Sp = 2,
-        Pt = 3,
-        In = 4,
-        Mm = 5,
     }
 
-    // The device's screen: 480 x 800 pixels at 240 dpi (hdpi).
+    // The device's screen: 480 x 800 pixels, hdpi.
     public class DisplayMetrics : Java.Lang.Object
     {
         public DisplayMetrics()
@@ -243,18 +232,12 @@ namespace Android.Util
             HeightPixels = 800;
             Density = 1.5f;
             ScaledDensity = 1.5f;
-            DensityDpi = 240;
-            Xdpi = 240;
-            Ydpi = 240;
         }
 
         public int WidthPixels { get; set; }
         public int HeightPixels { get; set; }
         public float Density { get; set; }
         public float ScaledDensity { get; set; }
-        public int DensityDpi { get; set; }
-        public float Xdpi { get; set; }
-        public float Ydpi { get; set; }
     }
 
     public static class TypedValue
@@ -267,12 +250,6 @@ namespace Android.Util
                     return value * metrics.Density;
                 case ComplexUnitType.Sp:
                     return value * metrics.ScaledDensity;
-                case ComplexUnitType.Pt:
-                    return value * metrics.Xdpi * (1.0f / 72);
-                case ComplexUnitType.In:
-                    return value * metrics.Xdpi;
-                case ComplexUnitType.Mm:
-                    return value * metrics.Xdpi * (1.0f / 25.4f);
                 default:
                     return value;
             }
@@ -318,10 +295,7 @@ namespace Android.Text
     {
         public sealed class TruncateAt : Java.Lang.Object
         {
-            public static readonly TruncateAt Start = new TruncateAt();
-            public static readonly TruncateAt Middle = new TruncateAt();
             public static readonly TruncateAt End = new TruncateAt();
-            public static readonly TruncateAt Marquee = new TruncateAt();
 
             TruncateAt()
             {

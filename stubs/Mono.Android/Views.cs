@@ -30,13 +30,7 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        Left = 3,
         Right = 5,
-        Top = 48,
-        Bottom = 80,
-        Center = 17,
-        CenterHorizontal = 1,
-        CenterVertical = 16,
     }
 
     public enum MeasureSpecMode
@@ -49,19 +43,16 @@ namespace Android.Views
     public enum MotionEventActions
     {
         Down = 0,
-        Up = 1,
         Move = 2,
     }
 
     public enum KeyEventActions
     {
         Down = 0,
-        Up = 1,
     }
 
     public enum Keycode
     {
-        Back = 4,
         DpadLeft = 21,
         DpadRight = 22,
     }
@@ -494,14 +485,14 @@ namespace Android.Views
                     case "visibility":
                         view.Visibility = value == "gone" ? ViewStates.Gone : value == "invisible" ? ViewStates.Invisible : ViewStates.Visible;
                         break;
-                    case "enabled":
-                        view.Enabled = value != "false";
+                    case "clickable":
+                        view.Clickable = value == "true";
                         break;
-                    case "checked":
-                        var check = view as CompoundButton;
-                        if (check != null)
+                    case "max":
+                        var progress = view as ProgressBar;
+                        if (progress != null)
                         {
-                            check.Checked = value == "true";
+                            progress.Max = int.Parse(value);
                         }
                         break;
                     case "orientation":
@@ -516,12 +507,6 @@ namespace Android.Views
                         if (image != null && value.StartsWith("@drawable/"))
                         {
                             image.SetImageResource(Resolve(value, "drawable"));
-                        }
-                        break;
-                    case "background":
-                        if (value.StartsWith("@drawable/"))
-                        {
-                            view.SetBackgroundDrawable(resources.GetDrawable(Resolve(value, "drawable")));
                         }
                         break;
                 }

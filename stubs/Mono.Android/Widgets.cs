@@ -40,11 +40,6 @@ namespace Android.Widget
             return new Toast(text);
         }
 
-        public static Toast MakeText(Context context, int resId, ToastLength duration)
-        {
-            return new Toast(context.Resources.GetString(resId));
-        }
-
         public void Show()
         {
             Device.Host.ShowToast(_text);
@@ -100,8 +95,6 @@ namespace Android.Widget
         public enum BufferType
         {
             Normal = 0,
-            Spannable = 1,
-            Editable = 2,
         }
     }
 
@@ -175,11 +168,8 @@ namespace Android.Widget
         {
             public static readonly ScaleType Center = new ScaleType("CENTER");
             public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
-            public static readonly ScaleType CenterInside = new ScaleType("CENTER_INSIDE");
             public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
-            public static readonly ScaleType FitEnd = new ScaleType("FIT_END");
             public static readonly ScaleType FitStart = new ScaleType("FIT_START");
-            public static readonly ScaleType FitXy = new ScaleType("FIT_XY");
 
             readonly string _name;
 
@@ -234,22 +224,10 @@ namespace Android.Widget
         }
     }
 
-    public class RelativeLayout : ViewGroup
-    {
-        public RelativeLayout(Context context) : base(context) { }
-        public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
     public class ScrollView : FrameLayout
     {
         public ScrollView(Context context) : base(context) { }
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-    }
-
-    public class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : base(context) { }
-        public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
     }
 
     // Tabs: each tab's indicator sits in the TabWidget (@android:id/tabs), its content in the
