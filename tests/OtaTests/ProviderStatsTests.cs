@@ -19,9 +19,12 @@ namespace BelleRio.Mobile.Shared.OtaTests
         {
             var recorder = new DMSProviderStatsRecorder(new Uri("http://stats.example/record.ashx"), "android");
 
-            recorder.RecordSingleProviderStat(42, ProviderStatType.ProductDetailsDisplayed);
+            // More stats than the connection limit: each response must be closed to free its connection
+            for (int key = 40; key <= 42; key++)
+                recorder.RecordSingleProviderStat(key, ProviderStatType.ProductDetailsDisplayed);
 
-            Assert.True(_dms.Logged("GET http://stats.example/record.ashx?p=42&pr=VIEWED&c=android"));
+            for (int key = 40; key <= 42; key++)
+                Assert.True(_dms.Logged("GET http://stats.example/record.ashx?p=" + key + "&pr=VIEWED&c=android"));
         }
 
         [Fact]

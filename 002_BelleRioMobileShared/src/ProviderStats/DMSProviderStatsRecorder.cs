@@ -55,8 +55,10 @@ namespace BelleRio.Mobile.Shared.ProviderStats
                     {
                         try
                         {
-                            var response = statsRequest.EndGetResponse(ar) as HttpWebResponse;
-                            result = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                            using (var response = statsRequest.EndGetResponse(ar) as HttpWebResponse)
+                            {
+                                result = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                            }
                         }
                         catch
                         {
