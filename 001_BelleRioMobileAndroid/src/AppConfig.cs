@@ -180,12 +180,14 @@ namespace BelleRio.Mobile.Android
                 System.Net.WebRequest request = System.Net.WebRequest.Create(uri);
                 request.Timeout = 20000;
 
-                // Establish the remote connection 
-                System.Net.WebResponse response = request.GetResponse();
+                // Establish the remote connection; closing the response frees it for the next image
+                using (System.Net.WebResponse response = request.GetResponse())
+                {
                 System.IO.Stream stream = response.GetResponseStream();
 
                 // Load the Stream into a Bitmap
                 return global::Android.Graphics.BitmapFactory.DecodeStream(stream);
+                }
             }
             catch (System.Exception)
             {
