@@ -47,6 +47,9 @@ namespace BelleRio.Mobile.Android.Tests
         {
             File.Delete(Database);
             File.Delete(Settings);
+            File.Copy(Bundled, UpdateDb, true);
+            foreach (var image in Directory.GetFiles(Images))
+                File.Delete(image);
             foreach (var field in typeof(FilterHelper).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
             {
                 var value = field.GetValue(null);
