@@ -38,6 +38,8 @@ namespace BelleRio.Mobile.Android.Tests
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + _server.Port);
         }
 
+        public int Port { get { return _server.Port; } }
+
         public static string Bundled { get { return Path.Combine(AppFolder, "Resources", "raw", "productdata"); } }
         public string Database { get { return Path.Combine(Home, "productdata.sqlite"); } }
         public string Settings { get { return Path.Combine(Home, "settings.json"); } }
