@@ -22,6 +22,14 @@ namespace BelleRio.Mobile.Android.Tests
             Assert.Matches("(?s)row 0: .*\"Riverside Kitchen\".*row 1: .*\"The Lantern Cafe\".*row 8: .*\"Toy Museum\"", Screen);
             Assert.DoesNotContain("Old Town Guest House", Screen);
 
+            // The filter dialog offers the itineraries as one group: another one replaces it.
+            Tap("Button \"Filter\"");
+            Assert.Matches("(?s)TextView \"Itinerary\".*CheckBox \"My Itinerary\" \\[ \\].*CheckBox \"Family Fun in NewcastleGateshead\" \\[x\\]", Screen);
+            Tap("CheckBox \"Shopping In NewcastleGateshead\"");
+            Do("dialog positive");
+            Assert.Contains("ListView #ProductList (6 rows)", Screen);
+            Assert.Matches("(?s)row 0: .*\"Market Street Deli\".*row 5: .*\"Harbour Craft Studios\"", Screen);
+
             Do("back", "item productListCustomDetail 0");
             Assert.Contains("ListView #ProductList (1 rows)", Screen);
             Assert.Contains("\"Old Town Guest House\"", Screen);
