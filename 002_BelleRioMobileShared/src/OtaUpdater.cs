@@ -41,7 +41,7 @@ namespace BelleRio.Mobile.Shared
                 {
                     response.Database = null;
                     response.Success = false;
-                    if (ex is TaskCanceledException)
+                    if (ex is OperationCanceledException)
                     {
                         _log.Info("Download cancelled");
                         response.Cancelled = true;
