@@ -125,6 +125,7 @@ namespace AndroidHost
         {
             Device.UiThreadId = Thread.CurrentThread.ManagedThreadId;
             WorkTracker.Track();
+            var busyBefore = BusyPoolThreads();
             try
             {
                 try
@@ -135,7 +136,7 @@ namespace AndroidHost
                 {
                     Note(e.Message);
                 }
-                WaitUntilIdle();
+                WaitUntilIdle(busyBefore);
             }
             catch (Exception e)
             {
@@ -144,7 +145,9 @@ namespace AndroidHost
         }
 
         // Idle: nothing posted to the UI thread, no list to lay out, no thread-pool work running, for a while.
-        void WaitUntilIdle()
+        // A blocking call can run inlined work outside the tracker's mark, so the pool threads busy beyond
+        // those busy before the command count as running work too.
+        void WaitUntilIdle(int busyBefore)
         {
             var deadline = DateTime.UtcNow + IdleTimeout;
             var quiet = 0;
@@ -152,7 +155,7 @@ namespace AndroidHost
             {
                 var busy = Device.RunPending();
                 busy |= Current != null && _screen.Layout(Current);
-                if (busy || WorkTracker.Running > 0)
+                if (busy || WorkTracker.Running > 0 || BusyPoolThreads() > busyBefore)
                 {
                     quiet = 0;
                 }
@@ -162,6 +165,14 @@ namespace AndroidHost
                 }
                 Thread.Sleep(busy ? 0 : 10);
             }
+        }
+
+        static int BusyPoolThreads()
+        {
+            int max, available, io;
+            ThreadPool.GetMaxThreads(out max, out io);
+            ThreadPool.GetAvailableThreads(out available, out io);
+            return max - available;
         }
 
         void Deliver(string command)
