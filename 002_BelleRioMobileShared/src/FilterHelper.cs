@@ -82,7 +82,7 @@ namespace BelleRio.Mobile.Shared
         }
         public static int TotalCount(int sectionkey)
         {
-          return   _appliedFilters[sectionkey].SelectMany(x => x.Value).Count();
+          return   GetAppliedFilterOptions(sectionkey).SelectMany(x => x.Value).Count();
         }
 
         public static void RemoveFilterOption(Option filterOption, int productSectionKey, string filterTypeID)

@@ -27,8 +27,8 @@ namespace BelleRio.Mobile.Shared
 					SELECT ProductKey
 					FROM OfferProducts
 					WHERE OfferKey = {0}
-					AND ((ValidFrom is null) or (ValidFrom >= date('now')))
-					AND ((ValidTo is null) or (ValidTo <= date('now')))
+					AND ((ValidFrom is null) or (ValidFrom <= date('now')))
+					AND ((ValidTo is null) or (ValidTo >= date('now')))
 				)", _offerKey);
         }
     }

@@ -16,6 +16,7 @@ namespace BelleRio.Mobile.Shared
                 throw new ArgumentException(string.Format("The version {0} is not in the expected format. The version should contain four significant digits separated by a dot (i.e. '4.2.1.3')", fromVersionNumber), "fromVersionNumber");
             }
 
+            Raw = fromVersionNumber;
             Version = Version.Parse(fromVersionNumber);
         }
     }

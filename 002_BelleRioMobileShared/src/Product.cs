@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 namespace BelleRio.Mobile.Shared
 {
@@ -35,13 +36,8 @@ namespace BelleRio.Mobile.Shared
         {
             get
             {
-                return string.Format("{0}{1}{2}{3}{4}{5}",
-                    Address1,
-                    String.IsNullOrEmpty(this.Address1) ? Address2 : ", " + Address2,
-                    String.IsNullOrEmpty(this.Address2) ? Address3 : ", " + Address3,
-                    String.IsNullOrEmpty(this.Address3) ? Address4 : ", " + Address4,
-                    String.IsNullOrEmpty(this.Address4) ? Address5 : ", " + Address5,
-                    String.IsNullOrEmpty(this.Address5) ? Postcode : ", " + Postcode);
+                return string.Join(", ", new[] { Address1, Address2, Address3, Address4, Address5, Postcode }
+                    .Where(part => !String.IsNullOrEmpty(part)));
             }
         }
     }

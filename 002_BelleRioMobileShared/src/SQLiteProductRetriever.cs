@@ -321,8 +321,8 @@ namespace BelleRio.Mobile.Shared
             offerSql += "FROM OFFERS o ";
 
             offerSql += "INNER JOIN OfferProducts op ON op.OfferKey = o.OfferKey ";
-            offerSql += "WHERE ((op.ValidFrom is Null) Or (op.ValidFrom >= date('now'))) ";
-            offerSql += "AND ((op.ValidTo is Null) Or (op.ValidTo <= date('now'))) ";
+            offerSql += "WHERE ((op.ValidFrom is Null) Or (op.ValidFrom <= date('now'))) ";
+            offerSql += "AND ((op.ValidTo is Null) Or (op.ValidTo >= date('now'))) ";
 
             if (offerKeyCriteria != null)
                 offerSql += "AND " + DBField.OfferOfferKey.GetStringValue() + " IN (" + string.Join(", ", offerKeyCriteria) + ") ";
@@ -406,8 +406,8 @@ namespace BelleRio.Mobile.Shared
 
             offerProductsSql += "FROM OFFERPRODUCTS op ";
 
-            offerProductsSql += "WHERE ((ValidFrom is Null) Or (ValidFrom >= date('now'))) ";
-            offerProductsSql += "AND ((ValidTo is Null) Or (ValidTo <= date('now'))) ";
+            offerProductsSql += "WHERE ((ValidFrom is Null) Or (ValidFrom <= date('now'))) ";
+            offerProductsSql += "AND ((ValidTo is Null) Or (ValidTo >= date('now'))) ";
 
             if (offerKeyIfSingleOfferRequired != null)
                 offerProductsSql += string.Format("AND {0} = {1} ", DBField.OfferProductOfferKey.GetStringValue(), offerKeyIfSingleOfferRequired);
@@ -470,8 +470,8 @@ namespace BelleRio.Mobile.Shared
 				WHERE zKey IN (
 					SELECT ProductKey
 					FROM OfferProducts
-					WHERE ((ValidFrom is Null) Or (ValidFrom >= date('now')))
-					AND ((ValidTo is Null) Or (ValidTo <= date('now')))
+					WHERE ((ValidFrom is Null) Or (ValidFrom <= date('now')))
+					AND ((ValidTo is Null) Or (ValidTo >= date('now')))
 				)
 				AND (
 					(p.zProductType <> 2) OR
@@ -479,7 +479,7 @@ namespace BelleRio.Mobile.Shared
 						SELECT po.zProduct
 						FROM zOpening po
 						WHERE po.ZPRODUCT = p.Z_PK
-						AND po.ZFROMDATE >= date('now')
+						AND po.ZFROMDATE >= strftime('%s', date('now')) - strftime('%s', '2001-01-01')
 					)
 				)";
 

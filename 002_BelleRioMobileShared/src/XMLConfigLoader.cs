@@ -15,8 +15,10 @@ namespace BelleRio.Mobile.Shared
                 throw new System.ArgumentNullException("configPath");
             }
             var serialiser = new XmlSerializer(typeof(Config));
-            var reader = XmlReader.Create(configPath);
-            _options = (Config)serialiser.Deserialize(reader);
+            using (var reader = XmlReader.Create(configPath))
+            {
+                _options = (Config)serialiser.Deserialize(reader);
+            }
         }
 
         public Config GetOptions()

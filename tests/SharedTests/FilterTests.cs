@@ -76,6 +76,7 @@ namespace BelleRio.Mobile.Shared.Tests
         [Fact]
         public void GroupsDeselectAllOptionsAndDefaults()
         {
+            Assert.Equal(0, FilterHelper.TotalCount(11));
             FilterHelper.ApplyDefaultFilters(new FilterRetriever(3, _appConfig), 3);
             FilterHelper.ApplyDefaultFilters(new FilterRetriever(3, _appConfig), 3);
             Assert.True(FilterHelper.IsApplied(3, "PLACE", "ANY"));

@@ -42,6 +42,24 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
+        public void OffersRunningTodayAndUpcomingEventsAreOffered()
+        {
+            var db = new SQLiteHelper(_db);
+            db.ExecuteNonQuery("INSERT INTO Offers VALUES (3, 'Autumn', 'a.jpg', NULL, NULL, date('now', '-9 day'), date('now', '+9 day'))");
+            db.ExecuteNonQuery("INSERT INTO OfferProducts VALUES (8, 3, 101, NULL, date('now', '-1 day'), date('now', '+1 day'), 1)");
+            db.ExecuteNonQuery("INSERT INTO OfferProducts VALUES (9, 3, 102, NULL, date('now', '-9 day'), date('now', '-1 day'), 2)");
+            db.ExecuteNonQuery("INSERT INTO OfferProducts VALUES (10, 3, 103, NULL, NULL, NULL, 3)");
+            db.ExecuteNonQuery($"INSERT INTO ZOPENING VALUES (13, 3, 1, {TestData.Now + 86400 * 2}, {TestData.Now + 86400 * 3})");
+            var retriever = new SQLiteProductRetriever(_db);
+
+            Assert.Equal(new[] { 1, 2, 3 }, retriever.GetOffers().Select(o => o.Key));
+            var products = retriever.GetOfferProducts(3).ToList();
+            Assert.Equal(new[] { "Beach Cafe", "Concert" }, products.Select(p => p.Product.Name));
+            Assert.Equal(DateTime.UtcNow.Date.AddDays(-1), products[0].ValidFrom);
+            Assert.Equal("Beach Cafe,Concert", string.Join(",", retriever.GetProducts(new[] { new OfferCriterion(3) }, new[] { "ALPHAASC" }, null, false).Select(p => p.Name)));
+        }
+
+        [Fact]
         public void Job16_UserItineraryAddRemove()
         {
             var db = new SQLiteHelper(_db);
