@@ -38,19 +38,29 @@ namespace BelleRio.Mobile.Android
 				return;
 			}
 			
-			var inputStream = _context.Resources.OpenRawResource(_resourceID);
-			var outputStream = new FileStream(_outputFilePath, FileMode.CreateNew);
-			var buffer = new byte[1024];
-			int bytesRead;
-			
-			while ((bytesRead = inputStream.Read(buffer, 0, buffer.Length)) > 0) {
-				outputStream.Write(buffer, 0, bytesRead);
+			using (var inputStream = _context.Resources.OpenRawResource(_resourceID))
+			using (var outputStream = new FileStream(_outputFilePath, FileMode.CreateNew))
+			{
+				try {
+					var buffer = new byte[1024];
+					int bytesRead;
+					
+					while ((bytesRead = inputStream.Read(buffer, 0, buffer.Length)) > 0) {
+						outputStream.Write(buffer, 0, bytesRead);
+					}
+					
+					outputStream.Flush();
+					outputStream.Close();
+				}
+				catch {
+					// a part-copied file would pass for the database at the next start
+					outputStream.Close();
+					File.Delete(_outputFilePath);
+					throw;
+				}
+				
+				inputStream.Close();
 			}
-			
-			outputStream.Flush();
-			outputStream.Close();
-			
-			inputStream.Close();
 			
 		}
 		

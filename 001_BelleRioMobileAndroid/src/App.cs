@@ -26,7 +26,7 @@ namespace BelleRio.Mobile.Android
             var appConfig = new AppConfig();
             var systemDatabasePath = appConfig.GetSystemDatabasePath();
             var sqlHelper = new SQLiteHelper(systemDatabasePath);
-            sqlHelper.InitialiseDatabase(new AndroidResourceCopier(this, 2131034113, systemDatabasePath));
+            sqlHelper.InitialiseDatabase(new AndroidResourceCopier(this, Resource.Raw.productdata, systemDatabasePath));
         }
 
         public static Context GetContext()

@@ -126,6 +126,7 @@ namespace BelleRio.Mobile.Android
                         int height = (int)(ratio * image.Height);
 
                         bitmapToDisplay = global::Android.Graphics.Bitmap.CreateScaledBitmap(image, width, height, true);
+                        if (bitmapToDisplay == image) bitmapToDisplay = image.Copy(image.GetConfig(), false);
                         image.Recycle();
                     }
                     else if (unavailableImageResourceId != null)

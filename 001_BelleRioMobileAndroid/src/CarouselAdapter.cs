@@ -57,6 +57,7 @@ namespace BelleRio.Mobile.Android
             using (Bitmap temp = BitmapFactory.DecodeResource(_context.Resources, resourceId))
             {
                 Bitmap result = Bitmap.CreateScaledBitmap(temp, _context.WindowManager.DefaultDisplay.Width, _context.WindowManager.DefaultDisplay.Width, true);
+                if (result == temp) result = temp.Copy(temp.GetConfig(), false);
                 temp.Recycle();
                 return result;
             }
@@ -75,7 +76,7 @@ namespace BelleRio.Mobile.Android
 
                 int resourceId = _context.Resources.GetIdentifier(str, "drawable", App.GetContext().PackageName);
 
-                _imagecache.Add(resourceId, GetImage(resourceId));
+                _imagecache.Add(index, GetImage(resourceId));
             }
         }
 

@@ -190,6 +190,9 @@ namespace BelleRio.Mobile.Android
             _bitmapCache[itemIndex] = noImage;
             imageView.SetImageBitmap(noImage);
 
+            // a product without images keeps the placeholder
+            if (!_firstProducts.ElementAt(itemIndex - 1).Images.Any()) return;
+
             // spin off a thread to retrieve the image
             ThreadPool.QueueUserWorkItem(c =>
             {

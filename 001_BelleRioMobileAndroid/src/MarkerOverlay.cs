@@ -188,6 +188,9 @@ namespace BelleRio.Mobile.Android
                 }
             }
 
+            // without a product's marker there is nothing to centre on
+            if (minLat > maxLat) return;
+
             _map.Controller.SetZoom(GetZoomLevelForSpan(minLat, maxLat, minLon, maxLon));
             _map.Controller.AnimateTo(new GeoPoint((maxLat + minLat) / 2, (maxLon + minLon) / 2));
         }
@@ -202,10 +205,11 @@ namespace BelleRio.Mobile.Android
             if (iterations < 0) iterations = 360 + iterations;
             else if (iterations == 0) return AppConfig.Settings.MapMaxZoom;
             
-            int widthSpec = View.MeasureSpec.MakeMeasureSpec(-1, MeasureSpecMode.Exactly);
-            int heightSpec = View.MeasureSpec.MakeMeasureSpec(-1, MeasureSpecMode.Exactly);
+            var screen = _map.Context.Resources.DisplayMetrics;
+            int widthSpec = View.MeasureSpec.MakeMeasureSpec(screen.WidthPixels, MeasureSpecMode.AtMost);
+            int heightSpec = View.MeasureSpec.MakeMeasureSpec(screen.HeightPixels, MeasureSpecMode.AtMost);
             _map.Measure(widthSpec, heightSpec);
-            int widthPix = (latSpan > lonSpan) ? this._map.MeasuredWidth : this._map.MeasuredHeight;
+            int widthPix = (latSpan > lonSpan) ? this._map.MeasuredHeight : this._map.MeasuredWidth;
 
             const int tileSize = 256;
             int result = System.Convert.ToInt32(Math.Floor(Math.Log(widthPix * 360.0 / iterations / tileSize) / Math.Log(2.0)));

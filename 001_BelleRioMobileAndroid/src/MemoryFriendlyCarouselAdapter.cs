@@ -81,7 +81,7 @@ namespace BelleRio.Mobile.Android
             }
 
             //gets rid of any 'extra' images other than preIsNotInCache or postIsNotInCache
-            for (int i = _imageCache.Count() - 1; i >= 0; i--)
+            foreach (int i in _imageCache.Keys.ToList())
             {
                 if (!(i >= preIsNotInCache && i <= postIsNotInCache))
                 {
@@ -101,6 +101,7 @@ namespace BelleRio.Mobile.Android
             using (var img = decodeSampledBitmapFromResource(resourceId, reqWidth, reqHeight))
             {
                 var resizedImg = Bitmap.CreateScaledBitmap(img, reqWidth, reqHeight, true);
+                if (resizedImg == img) resizedImg = img.Copy(img.GetConfig(), false);
                 img.Recycle();
                 return resizedImg;
             }

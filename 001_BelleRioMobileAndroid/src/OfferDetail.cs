@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Android.App;
 using Android.Content;
@@ -105,10 +106,14 @@ namespace BelleRio.Mobile.Android
             productList.EmptyView = emptyView;
 
             var provider = new SQLiteProductRetriever(new AppConfig().GetSystemDatabasePath());
+            var offerProducts = provider.GetOfferProducts(_offer.Key).ToList();
+
+            // without products the list keeps no adapter and shows its empty view
+            if (!offerProducts.Any()) return;
 
             var adapter = new OfferDetailCursorAdapter(
                 this,
-                provider.GetOfferProducts(_offer.Key)
+                offerProducts
            );
             adapter.OfferTermsClick += delegate
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Linq;
+using System.Globalization;
 
 using Android.App;
 using Android.Content;
@@ -377,7 +378,7 @@ namespace BelleRio.Mobile.Android {
 				if (_product.Latitude != 0 && _product.Longitude != 0)
 				{
 					var navigate = (ImageView) FindViewById(Resource.Id.productDetailNavigate);
-					navigate.Tag = _product.Latitude + "," + _product.Longitude;
+					navigate.Tag = string.Format(CultureInfo.InvariantCulture, "{0},{1}", _product.Latitude, _product.Longitude);
 					// Detaching first stops a second populate from attaching the handler twice.
 					navigate.Click -= Navigate;
 					navigate.Click += Navigate;
@@ -461,7 +462,7 @@ namespace BelleRio.Mobile.Android {
 				{
 					var navigate = (ImageView) sender;
 
-					var frompoint = "&saddr=" + location.Latitude + "," + location.Longitude;
+					var frompoint = string.Format(CultureInfo.InvariantCulture, "&saddr={0},{1}", location.Latitude, location.Longitude);
 			        var topoint = "&daddr=" + navigate.Tag.ToString();
 			        var googlenav = "http://maps.google.com/maps?f=d&hl=en" + frompoint + topoint + "&dirflg=d&nav=1";
 
@@ -522,13 +523,23 @@ namespace BelleRio.Mobile.Android {
 			var visitWebsite = (ImageView) sender;
 			
 			var intent = new Intent(Intent.ActionView);
-			intent.SetData(global::Android.Net.Uri.Parse(visitWebsite.Tag.ToString()));
+			var website = global::Android.Net.Uri.Parse(visitWebsite.Tag.ToString());
+			// A website stored without a scheme is a web address all the same.
+			intent.SetData(website.Scheme != null ? website : global::Android.Net.Uri.Parse("http://" + website));
 			
 			// The stat is recorded before StartActivity, so it counts even if no activity handles
 			// the URL.
 			_statsRecorder.RecordSingleProviderStat(_product.DMSProductKey, ProviderStatType.ProductWebsiteViewed);
 
-			StartActivity(intent);
+			try
+			{
+				StartActivity(intent);
+			}
+			catch (ActivityNotFoundException ex)
+			{
+				Console.WriteLine(ex.ToString());
+				Toast.MakeText(this, "Websites are not supported on this device.", ToastLength.Short).Show();
+			}
 		}
 		
 		private void inititatePhonecall(object sender, EventArgs e)

@@ -27,12 +27,12 @@ namespace BelleRio.Mobile.Android
 
         public override int Count
         {
-            get { return imagecache.Count; }
+            get { lock (imagecache) return imagecache.Count; }
         }
 
         public override Java.Lang.Object GetItem(int position)
         {
-            return imagecache.ElementAt(position).Value;
+            lock (imagecache) return imagecache.ElementAt(position).Value;
         }
 
         public override long GetItemId(int position)
@@ -52,11 +52,15 @@ namespace BelleRio.Mobile.Android
                 imageView = new ImageView(context);
             }
 
-            if (imagecache.Count > position)
+            // the loader adds and removes images on another thread
+            lock (imagecache)
             {
-                //this can happen if the remote image has been loaded onto the phone that we are recycling
-                //for a second time - since we aren't re-binding 
-                imageView.SetImageBitmap(imagecache.ElementAt(position).Value);
+                if (imagecache.Count > position)
+                {
+                    //this can happen if the remote image has been loaded onto the phone that we are recycling
+                    //for a second time - since we aren't re-binding 
+                    imageView.SetImageBitmap(imagecache.ElementAt(position).Value);
+                }
             }
 
             imageView.SetScaleType(ImageView.ScaleType.Center);
@@ -73,11 +77,16 @@ namespace BelleRio.Mobile.Android
 
                     foreach (var uri in remoteimages)
                     {
-                        if (!string.IsNullOrWhiteSpace(uri) && !imagecache.ContainsKey(uri))
+                        if (cancelToken.IsCancellationRequested) return;
+
+                        if (!string.IsNullOrWhiteSpace(uri) && !IsCached(uri))
                         {
-                            if (!imagecache.ContainsKey("loading"))
+                            lock (imagecache)
                             {
-                               imagecache.Add("loading", BitmapFactory.DecodeResource(context.Resources, Resource.Drawable.loading));
+                                if (!imagecache.ContainsKey("loading"))
+                                {
+                                   imagecache.Add("loading", BitmapFactory.DecodeResource(context.Resources, Resource.Drawable.loading));
+                                }
                             }
                             context.RunOnUiThread(() => NotifyDataSetChanged());
 
@@ -92,36 +101,50 @@ namespace BelleRio.Mobile.Android
 
                             if (bmp != null)
                             {
-                                if (imagecache.ContainsKey("loading")) imagecache.Remove("loading");
-                                imagecache.Add(uri, bmp);
+                                lock (imagecache)
+                                {
+                                    if (imagecache.ContainsKey("loading")) imagecache.Remove("loading");
+                                    imagecache.Add(uri, bmp);
+                                }
                                 context.RunOnUiThread(() => NotifyDataSetChanged());
                             }
                         }
                     }
 
-                    if (imagecache.ContainsKey("loading"))
+                    lock (imagecache)
                     {
-                        imagecache.Remove("loading");
-                        context.RunOnUiThread(() => NotifyDataSetChanged());
-                    }
+                        if (imagecache.ContainsKey("loading"))
+                        {
+                            imagecache.Remove("loading");
+                            context.RunOnUiThread(() => NotifyDataSetChanged());
+                        }
 
-                    if (imagecache.Count == 0)
-                    {
-                        imagecache.Add("noimage", BitmapFactory.DecodeResource(context.Resources, Resource.Drawable.noimage));
-                        context.RunOnUiThread(() => NotifyDataSetChanged());
+                        if (imagecache.Count == 0)
+                        {
+                            imagecache.Add("noimage", BitmapFactory.DecodeResource(context.Resources, Resource.Drawable.noimage));
+                            context.RunOnUiThread(() => NotifyDataSetChanged());
+                        }
                     }
                 }, threadCanceller.Token);
+        }
+
+        private bool IsCached(string uri)
+        {
+            lock (imagecache) return imagecache.ContainsKey(uri);
         }
 
         public void RecycleBitmaps()
         {
             threadCanceller.Cancel(); 
 
-            foreach (var fin in imagecache)
+            lock (imagecache)
             {
-                fin.Value.Recycle();
+                foreach (var fin in imagecache)
+                {
+                    fin.Value.Recycle();
+                }
+                imagecache.Clear();
             }
-            imagecache.Clear();
         }
     }
 }

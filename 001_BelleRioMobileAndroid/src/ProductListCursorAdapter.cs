@@ -137,7 +137,7 @@ namespace BelleRio.Mobile.Android
 							textBottom.SetTextColor(Color.White);
 						});
 						
-						if (_cachedFeaturedImage == null) {
+						if (_cachedFeaturedImage == null && _fullFirstProduct.Images.Length > 0) {
 							
 							var displaymetrics = context.Resources.DisplayMetrics;
 							var width = displaymetrics.WidthPixels;

@@ -200,8 +200,11 @@ namespace BelleRio.Mobile.Android
 
         protected override void OnDestroy()
         {
-            this.StopManagingCursor(_cursor);
-            _cursor.Close();
+            if (_cursor != null)
+            {
+                this.StopManagingCursor(_cursor);
+                _cursor.Close();
+            }
 
             base.OnDestroy();
         }
@@ -586,6 +589,13 @@ namespace BelleRio.Mobile.Android
         {
             if (isDirty)
             {
+                // dispose of the old cursor
+                if (_cursor != null)
+                {
+                    this.StopManagingCursor(_cursor);
+                    _cursor.Close();
+                }
+
                 updateListAndMap();
             }
         }
@@ -607,10 +617,9 @@ namespace BelleRio.Mobile.Android
             Drawable itineraryProductMarker = Resources.GetDrawable(Resource.Drawable.pin_map_location_blue);
             Drawable youAreHereMarker = Resources.GetDrawable(Resource.Drawable.youarehere);
 
-            _productListMap.Overlays.Clear();
-
             RunOnUiThread(() =>
             {
+                _productListMap.Overlays.Clear();
 
                 var markerOverlay = new MarkerOverlay(standardProductMarker, _productListMap);
 

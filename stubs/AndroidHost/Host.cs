@@ -367,6 +367,11 @@ namespace AndroidHost
             var type = Resolve(intent);
             if (type == null)
             {
+                // no app views an address without a scheme
+                if (intent.Action == Intent.ActionView && intent.Data != null && intent.Data.Scheme == null)
+                {
+                    throw new ActivityNotFoundException("No Activity found to handle " + Screen.Describe(intent));
+                }
                 Note("opened in another app: " + Screen.Describe(intent));
                 return;
             }

@@ -79,7 +79,27 @@ namespace Android.Graphics
             {
                 throw new InvalidOperationException("Can't call createScaledBitmap on a recycled bitmap");
             }
-            return new Bitmap(dstWidth, dstHeight, src.Source);
+            // as on Android, a bitmap already of that size is handed back itself
+            return src.Width == dstWidth && src.Height == dstHeight ? src : new Bitmap(dstWidth, dstHeight, src.Source);
+        }
+
+        public Config GetConfig()
+        {
+            return Config.Argb8888;
+        }
+
+        public Bitmap Copy(Config config, bool isMutable)
+        {
+            if (IsRecycled)
+            {
+                throw new InvalidOperationException("Can't copy a recycled bitmap");
+            }
+            return new Bitmap(Width, Height, Source);
+        }
+
+        public sealed class Config : Java.Lang.Object
+        {
+            public static readonly Config Argb8888 = new Config();
         }
 
         // The size an image's header gives (PNG, GIF, JPEG), or null when the bytes are no image.

@@ -15,7 +15,8 @@ namespace BelleRio.Mobile.Android.Tests
             Assert.Contains("== Home ==", Screen);
             Assert.Contains("#appTitle \"Belle Rio\"", Screen);
             Assert.Contains("Gallery #customgallery (item 0 of 6)", Screen);
-            Assert.Contains("#guideCarouselImage image @drawable/sleeppicture", Screen);
+            Assert.Contains("#guideCarouselImage image @drawable/sleeppicture 480x360", Screen);
+            Assert.DoesNotContain("(recycled)", Screen);
             Assert.Contains("#sectionTagline \"Hotels, guest houses and self catering\"", Screen);
             Assert.True(File.Exists(Device.Database));
 

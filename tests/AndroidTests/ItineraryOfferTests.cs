@@ -60,6 +60,19 @@ namespace BelleRio.Mobile.Android.Tests
         }
 
         [Fact]
+        public void An_offer_without_current_products_says_so_and_a_featured_product_without_images_shows_the_placeholder()
+        {
+            Device.Sql("UPDATE OFFERPRODUCTS SET ProductKey = 70004 WHERE OfferKey = 2; UPDATE ZPRODUCT SET ZPICTURES = '' WHERE ZKEY = 26611");
+            Start();
+            Do("item customgallery 5", "item offerlistview 1");
+            Assert.Contains("== OfferDetail ==", Screen);
+            Assert.Contains("\"This offer is not currently available\"", Screen);
+
+            Do("back", "back", "item customgallery 4", "item productListCustomDetail 3");
+            Assert.Matches("(?s)row 0: .*image @drawable/noimage.*\"Market Street Deli\".*row 1: ", Screen);
+        }
+
+        [Fact]
         public void A_single_offer_opens_at_its_detail()
         {
             Device.Sql("DELETE FROM OFFERS WHERE OfferKey = 1; DELETE FROM OFFERPRODUCTS WHERE OfferKey = 1");

@@ -57,6 +57,15 @@ namespace BelleRio.Mobile.Android.Tests
         }
 
         [Fact]
+        public void Data_that_cannot_replace_the_database_shows_the_failure_dialog_and_keeps_the_data()
+        {
+            File.WriteAllText(Device.UpdateDb, "not a database");
+            Start(update: true);
+            Assert.Contains("dialog: title \"Update Failed\"", Screen);
+            Assert.Contains("\"The Quayside Hotel\"", Do("dialog positive", "item customgallery 0"));
+        }
+
+        [Fact]
         public void Cancel_during_the_download_closes_the_update_and_keeps_the_data()
         {
             // The user taps Cancel as the download starts.

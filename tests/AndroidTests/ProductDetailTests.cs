@@ -1,4 +1,8 @@
+using System;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -27,6 +31,25 @@ namespace BelleRio.Mobile.Android.Tests
             Assert.Contains("saddr=54.97,-1.61&daddr=54.968,-1.604", Do("tap productDetailNavigate"));
             foreach (var stat in new[] { "VIEWED", "TEL_CALLED", "EMAIL", "WEBVIEW", "DIRECTIONS" })
                 Assert.True(Device.Logged("p=23821&pr=" + stat + "&"), stat);
+        }
+
+        [Fact]
+        public void Directions_in_any_device_language_and_a_website_without_a_scheme_open_their_apps()
+        {
+            Device.Sql("UPDATE ZPRODUCT SET ZWEBSITE = 'quayside.example' WHERE ZKEY = 23821");
+            var culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Start();
+                Do("location 54.97 -1.61", "search Quayside", "item productListView 0");
+                Assert.Contains("saddr=54.97,-1.61&daddr=54.968,-1.604", Do("tap productDetailNavigate"));
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
+            }
+            Assert.Contains("opened in another app: android.intent.action.VIEW http://quayside.example", Do("tap productDetailWebsite"));
         }
 
         [Fact]
@@ -69,8 +92,11 @@ namespace BelleRio.Mobile.Android.Tests
         public void Remote_images_come_through_the_resizer_and_a_placeholder_stands_in_for_missing_ones()
         {
             var png = Path.Combine(AppFixture.AppFolder, "Resources", "drawable", "icon.png");
-            foreach (var image in new[] { "p23821_1.jpg", "p23821_2.jpg", "offer_dinner.jpg" })
+            foreach (var image in new[] { "p23821_1.jpg", "p23821_2.jpg" })
                 File.Copy(png, Path.Combine(Device.Images, image));
+            // the offer list's image is 80 dip, 120 pixels: a header of a 120 x 120 PNG
+            File.WriteAllBytes(Path.Combine(Device.Images, "offer_dinner.jpg"), File.ReadAllBytes(png).Take(16)
+                .Concat(BitConverter.GetBytes(IPAddress.HostToNetworkOrder(120))).Concat(BitConverter.GetBytes(IPAddress.HostToNetworkOrder(120))).ToArray());
             Start();
             Do("search Quayside", "item productListView 0");
             Assert.Contains("(item 0 of 2)", Screen);
@@ -79,7 +105,7 @@ namespace BelleRio.Mobile.Android.Tests
 
             // A third image after those two still arrives; a missing one shows the placeholder.
             Do("back", "back", "item customgallery 5");
-            Assert.Matches("#offerslistimage image \\(from a stream\\).*\\s+.*\"Two for One Dinners\"", Screen);
+            Assert.Matches("#offerslistimage image \\(from a stream\\) 120x120\\s+.*\"Two for One Dinners\"", Screen);
             Assert.Matches("#offerslistimage image @drawable/no_image_list.*\\s+.*\"Family Days Out\"", Screen);
 
             Do("back", "search Old Town Guest", "item productListView 0");

@@ -36,6 +36,15 @@ namespace BelleRio.Mobile.Android.Tests
         }
 
         [Fact]
+        public void The_map_zooms_to_fit_the_markers_on_the_screen()
+        {
+            Device.Sql("UPDATE ZPRODUCT SET ZLATITUDE = 54.9, ZLONGITUDE = -1.6; UPDATE ZPRODUCT SET ZLATITUDE = 55.0, ZLONGITUDE = -1.55 WHERE ZKEY = 23821");
+            Start();
+            // 0.1 degrees of latitude over the screen's 800 pixels: 2^13 tiles of 256 pixels
+            Assert.Contains("centre 54.95,-1.575 zoom 13", Do("item customgallery 0", "tab 1"));
+        }
+
+        [Fact]
         public void Checked_filter_options_requery_the_list_and_the_map()
         {
             Start();

@@ -55,7 +55,18 @@ namespace BelleRio.Mobile.Android.Activities
             BindControls();
 
             var settings = new AppConfig().GetSettings();
-            Task.Factory.StartNew(() => PerformOtaUpdate(settings), _cancellationToken.Token);
+            Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    PerformOtaUpdate(settings);
+                }
+                catch (Exception ex)
+                {
+                    _log.Error("Update failed - {0}", ex);
+                    ShowUpdateFailed();
+                }
+            }, _cancellationToken.Token);
         }
 
         private void BindControls()
@@ -126,22 +137,7 @@ namespace BelleRio.Mobile.Android.Activities
             // if we didnt sucessfully Download, the display a failed message
             if (!response.Success && !response.Cancelled)
             {
-                RunOnUiThread(() =>
-                                  {
-                                      _txtProgess.Text = "Update Failed";
-
-                                      if (_downloadFailedDialog == null)
-                                      {
-                                          _downloadFailedDialog = new AlertDialog.Builder(this)
-                                              .SetTitle("Update Failed")
-                                              .SetMessage(new AppConfig().GetSettings().OtaUpdateFailedMessage)
-                                              .SetPositiveButton("Ok",
-                                                                 (sender, args) => CloseView(CloseReason.DownloadFailed))
-                                              .Create();
-                                      }
-
-                                      _downloadFailedDialog.Show();
-                                  });
+                ShowUpdateFailed();
                 return;
             }
 
@@ -176,6 +172,26 @@ namespace BelleRio.Mobile.Android.Activities
             _preferences.Save(prefs);
 
             CloseView(CloseReason.Finished);
+        }
+
+        private void ShowUpdateFailed()
+        {
+            RunOnUiThread(() =>
+                              {
+                                  _txtProgess.Text = "Update Failed";
+
+                                  if (_downloadFailedDialog == null)
+                                  {
+                                      _downloadFailedDialog = new AlertDialog.Builder(this)
+                                          .SetTitle("Update Failed")
+                                          .SetMessage(new AppConfig().GetSettings().OtaUpdateFailedMessage)
+                                          .SetPositiveButton("Ok",
+                                                             (sender, args) => CloseView(CloseReason.DownloadFailed))
+                                          .Create();
+                                  }
+
+                                  _downloadFailedDialog.Show();
+                              });
         }
 
         /// <summary>

@@ -25,8 +25,8 @@ namespace BelleRio.Mobile.Android.Custom
             _locationManager = locationManager;
 
             var providers = _locationManager.GetProviders(new Criteria { Accuracy = Accuracy.Fine }, true);
-            _locationProvider = providers.Any() ? providers.First() : "";
-            _currentLocationIfKnown = _locationManager.GetLastKnownLocation(_locationProvider); 
+            _locationProvider = providers.Any() ? providers.First() : null;
+            _currentLocationIfKnown = _locationProvider != null ? _locationManager.GetLastKnownLocation(_locationProvider) : null; 
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace BelleRio.Mobile.Android.Custom
         /// </summary>
         public void OnResume()
         {
-            _locationManager.RequestLocationUpdates(_locationProvider, 0, 0, this);
+            if (_locationProvider != null) _locationManager.RequestLocationUpdates(_locationProvider, 0, 0, this);
         }
 
         /// <summary>
