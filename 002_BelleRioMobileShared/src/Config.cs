@@ -32,7 +32,7 @@ namespace BelleRio.Mobile.Shared
 
     public class AppSettings
     {
-        private const string OtaUpdateRoot = "http://overtheairupdates.example/";
+        private const string OtaUpdateRoot = "https://overtheairupdates.example/";
         private string _otaupdatePath;
 
         public string AppTitle;

@@ -1,17 +1,22 @@
 // Stands in for the DMS web services that the app calls (see AppSettings in Config.cs and config.xml):
-// - the OTA update root (http://overtheairupdates.example/): metadata `?version=&lastHash=` answered with
+// - the OTA update root (https://overtheairupdates.example/): metadata `?version=&lastHash=` answered with
 //   five lines (data hash, database URL, size, MD5, version) of the update database file, or an empty
 //   answer when lastHash is already that data's hash; and the database download itself;
 // - the provider statistics host (ProvStatsHost): `?p=&pr=&c=` answered OK and printed;
 // - the image resizer (ImageURLPrefix): `?action=&image=` served from a folder by file name, 404 when absent.
 // A plain HTTP/1.1 server on 127.0.0.1 that also takes proxy-form request lines (absolute URI), so that
-// clients reach it unchanged through http_proxy=http://127.0.0.1:PORT.
+// clients reach it unchanged through http_proxy=http://127.0.0.1:PORT. A CONNECT through it (https) ends
+// here in TLS with the stand-in's own certificate for overtheairupdates.example (overtheairupdates.pfx, a
+// test certificate; overtheairupdates.pem is what a device adds to its trust store).
 using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Authentication;
 using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading.Tasks;
 using System.Web;
@@ -24,6 +29,9 @@ namespace BelleRio.Stubs.DmsServer
         private readonly string _databaseFile;
         private readonly string _imagesFolder;
         private readonly TextWriter _log;
+
+        public static readonly string CertificatePem = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "overtheairupdates.pem");
+        private static readonly X509Certificate2 Certificate = new X509Certificate2(Path.ChangeExtension(CertificatePem, "pfx"), "");
 
         public DmsServer(int port, string databaseFile, string imagesFolder, TextWriter log)
         {
@@ -71,35 +79,57 @@ namespace BelleRio.Stubs.DmsServer
             {
                 try
                 {
-                    var reader = new StreamReader(stream, Encoding.ASCII);
-                    var requestLine = reader.ReadLine();
-                    string host = null;
-                    string header;
-                    while (!string.IsNullOrEmpty(header = reader.ReadLine()))
+                    if (Serve(stream, "http") == "CONNECT")
                     {
-                        if (header.StartsWith("Host:", StringComparison.OrdinalIgnoreCase))
+                        var established = Encoding.ASCII.GetBytes("HTTP/1.1 200 Connection established\r\n\r\n");
+                        stream.Write(established, 0, established.Length);
+                        using (var tls = new SslStream(stream))
                         {
-                            host = header.Substring(5).Trim();
+                            tls.AuthenticateAsServer(Certificate);
+                            Serve(tls, "https");
                         }
                     }
-                    if (requestLine == null)
-                    {
-                        return;
-                    }
-
-                    var target = requestLine.Split(' ')[1];
-                    // Origin form ("/path?query") takes the Host header; proxy form is an absolute URI.
-                    var uri = target.StartsWith("/")
-                        ? new Uri("http://" + (host ?? "127.0.0.1:" + Port) + target)
-                        : new Uri(target);
-                    _log.WriteLine("{0} {1}", requestLine.Split(' ')[0], uri);
-                    Answer(stream, uri);
                 }
-                catch (IOException ex)
+                catch (Exception ex) when (ex is IOException || ex is AuthenticationException)
                 {
                     _log.WriteLine("Connection dropped: {0}", ex.Message);
                 }
             }
+        }
+
+        // Reads one request and answers it; a CONNECT is only logged, and its method returned.
+        private string Serve(Stream stream, string scheme)
+        {
+            var reader = new StreamReader(stream, Encoding.ASCII);
+            var requestLine = reader.ReadLine();
+            string host = null;
+            string header;
+            while (!string.IsNullOrEmpty(header = reader.ReadLine()))
+            {
+                if (header.StartsWith("Host:", StringComparison.OrdinalIgnoreCase))
+                {
+                    host = header.Substring(5).Trim();
+                }
+            }
+            if (requestLine == null)
+            {
+                return null;
+            }
+
+            var method = requestLine.Split(' ')[0];
+            var target = requestLine.Split(' ')[1];
+            if (method == "CONNECT")
+            {
+                _log.WriteLine("CONNECT {0}", target);
+                return method;
+            }
+            // Origin form ("/path?query") takes the Host header; proxy form is an absolute URI.
+            var uri = target.StartsWith("/")
+                ? new Uri(scheme + "://" + (host ?? "127.0.0.1:" + Port) + target)
+                : new Uri(target);
+            _log.WriteLine("{0} {1}", method, uri);
+            Answer(stream, uri);
+            return method;
         }
 
         private void Answer(Stream stream, Uri uri)
@@ -150,7 +180,7 @@ namespace BelleRio.Stubs.DmsServer
             return string.Join("\r\n", new[]
             {
                 dataHash,
-                string.Format("http://{0}/{1}", uri.Authority, Path.GetFileName(_databaseFile)),
+                string.Format("{0}://{1}/{2}", uri.Scheme, uri.Authority, Path.GetFileName(_databaseFile)),
                 data.Length.ToString(),
                 Hex(MD5.Create().ComputeHash(data)),
                 string.Format("{0}.{1}.{2}.{3}", written.Year, written.Month, written.Day, written.Hour * 100 + written.Minute)

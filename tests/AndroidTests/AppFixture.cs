@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -30,6 +31,10 @@ namespace BelleRio.Mobile.Android.Tests
             if (!Home.Contains("androidtests"))
                 throw new InvalidOperationException("$HOME is not the scratch folder of AndroidTests.runsettings");
             Directory.CreateDirectory(Home);
+            // the device trusts the stand-in's certificate for the OTA update root
+            var trust = new ProcessStartInfo("cert-sync", "--quiet --user " + Stubs.DmsServer.DmsServer.CertificatePem) { UseShellExecute = false };
+            trust.EnvironmentVariables["HOME"] = Home;
+            Process.Start(trust).WaitForExit();
             Images = Directory.CreateDirectory(Path.Combine(Home, "dms-images")).FullName;
             UpdateDb = Path.Combine(Directory.CreateDirectory(Path.Combine(Home, "dms")).FullName, "update.db");
             File.Copy(Bundled, UpdateDb, true);

@@ -22,7 +22,7 @@ namespace BelleRio.Mobile.Android.Tests
         {
             Start(update: true);
             Assert.Contains("== Home ==", Screen);
-            Assert.True(Device.Logged("GET http://overtheairupdates.example/update.db"));
+            Assert.True(Device.Logged("GET https://overtheairupdates.example/update.db"));
             Assert.Contains("\"LastDataHash\":\"" + AppFixture.Hash(Device.UpdateDb) + "\"", File.ReadAllText(Device.Settings), StringComparison.OrdinalIgnoreCase);
 
             Do("item customgallery 0", "tab 1");

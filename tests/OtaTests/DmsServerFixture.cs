@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -19,6 +20,9 @@ namespace BelleRio.Mobile.Shared.OtaTests
         public DmsServerFixture()
         {
             Directory.CreateDirectory(Folder);
+            // this machine trusts the stand-in's certificate for the OTA update root (HOME: OtaTests.runsettings)
+            var trust = new ProcessStartInfo("cert-sync", "--quiet --user " + Stubs.DmsServer.DmsServer.CertificatePem) { UseShellExecute = false };
+            Process.Start(trust).WaitForExit();
             UpdateDb = Path.Combine(Folder, "update.db");
             CreateDatabase(UpdateDb, "randomblob(60000)");
             _server = new Stubs.DmsServer.DmsServer(0, UpdateDb, Folder, Log);

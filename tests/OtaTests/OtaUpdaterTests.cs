@@ -11,7 +11,7 @@ namespace BelleRio.Mobile.Shared.OtaTests
     [Collection("DmsServer")]
     public class OtaUpdaterTests
     {
-        private const string Download = "GET http://overtheairupdates.example/update.db";
+        private const string Download = "GET https://overtheairupdates.example/update.db";
         private readonly DmsServerFixture _dms;
         private readonly OtaUpdater _updater = new OtaUpdater();
         private readonly string _dbPath;

@@ -26,7 +26,7 @@ namespace BelleRio.Mobile.Shared.Tests
   <ProductTypes><ProductType><ID>EAT</ID><Key>1</Key><Filters><string>PLACE</string></Filters></ProductType></ProductTypes>
 </Config>");
             var config = new XMLConfigLoader(path).GetOptions();
-            Assert.Equal(new object[] { "Belle Rio", "WINDAND", 7, "http://overtheairupdates.example/rio/" },
+            Assert.Equal(new object[] { "Belle Rio", "WINDAND", 7, "https://overtheairupdates.example/rio/" },
                 new object[] { config.Settings.AppTitle, config.Settings.DataChannel, config.Settings.OpeningFilterNumDays, config.Settings.OtaUpdatePath });
             Assert.Equal(new[] { 1, 2 }, config.GetSectionByID("EAT").ProductTypes);
             Assert.Null(config.GetSectionByID("SLEEP"));
