@@ -237,7 +237,7 @@ namespace BelleRio.Mobile.Shared
                         break;
                     case "CATGROUP":
                         var catgroups =
-                            filterValues.Select(value => (int?) (int.TryParse(value, out var x) ? x : default(int?)))
+                            filterValues.Select(value => int.TryParse(value, out var x) ? x : default(int?))
                                 .Where(value => value.HasValue)
                                 .Select(value => value.Value);
                         if (!catgroups.Any())
@@ -270,10 +270,10 @@ namespace BelleRio.Mobile.Shared
             return criteria.ToArray();
         }
 
-        public static DateTime GetOpeningDateFromMilliseconds(int milliseconds)
+        public static DateTime GetOpeningDateFromMilliseconds(int seconds)
         {
             //dates stored in mita are in Unix epoch time, but from 2001, not 1970
-            return new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(milliseconds).AddHours(1);
+            return new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(seconds).AddHours(1);
         }
     }
 }

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Reflection;
 using Mono.Data.Sqlite;
 
-using DBField = BelleRio.Mobile.Shared.DBField;
-
 namespace BelleRio.Mobile.Shared
 {
     public static class ExtensionMethods

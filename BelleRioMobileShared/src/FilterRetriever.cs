@@ -167,7 +167,7 @@ namespace BelleRio.Mobile.Shared
 							{
 								ID = "day" + i,
 								Name = GetReadableDate(date),
-								Value = datetotalseconds.ToString(),
+								Value = datetotalseconds,
 								Default = false
 							});
 

@@ -1,6 +1,4 @@
-using DBField = BelleRio.Mobile.Shared.DBField;
-
-// Patibility with the C# version Xamarin uses for android builds
+// Compatibility with the C# version Xamarin uses for android builds
 #pragma warning disable 3008
 #pragma warning disable 3009
 

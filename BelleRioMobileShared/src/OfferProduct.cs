@@ -34,8 +34,7 @@ namespace BelleRio.Mobile.Shared
             // discard the times, to save any time comparison complications in selectors.
             if (validFrom.HasValue)
             {
-                var validFromDate = validFrom.Value;
-                validFrom = validFromDate.Date;
+                validFrom = validFrom.Value.Date;
             }
 
             if (validTo.HasValue)

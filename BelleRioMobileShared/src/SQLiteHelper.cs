@@ -67,7 +67,6 @@ namespace BelleRio.Mobile.Shared
                 {
                     command.CommandText = query;
 
-                    var start = DateTime.Now;
                     using (var reader = command.ExecuteReader())
                     {
                         while (reader.Read())
@@ -75,7 +74,6 @@ namespace BelleRio.Mobile.Shared
                             yield return reader;
                         }
                     }
-                    var stop = DateTime.Now;
                 }
 
                 connection.Close();
