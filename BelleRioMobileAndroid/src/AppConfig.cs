@@ -38,11 +38,11 @@ namespace BelleRio.Mobile.Android
 
             using (XmlReader xmlReader = document.CreateReader())
             {
-                Config products = (Config)serializer.Deserialize(xmlReader);
-                Settings = products.Settings;
-                Sections = products.Sections;
-                Filters = products.Filters;
-                ProductTypes = products.ProductTypes;
+                Config config = (Config)serializer.Deserialize(xmlReader);
+                Settings = config.Settings;
+                Sections = config.Sections;
+                Filters = config.Filters;
+                ProductTypes = config.ProductTypes;
             }
         }
 
@@ -117,8 +117,8 @@ namespace BelleRio.Mobile.Android
                         maxWidth = (int)ToPixels(context, maxWidth, unitType);
                         maxHeight = (int)ToPixels(context, maxHeight, unitType);
 
-                        double scaleWidth = (double)maxWidth / (double)image.Width;
-                        double scaleHeight = (double)maxHeight / (double)image.Height;
+                        double scaleWidth = (double)maxWidth / image.Width;
+                        double scaleHeight = (double)maxHeight / image.Height;
 
                         double ratio = scaleType == ImageView.ScaleType.CenterCrop ? System.Math.Max(scaleWidth, scaleHeight) : System.Math.Min(scaleWidth, scaleHeight);
 

@@ -70,11 +70,10 @@ namespace BelleRio.Mobile.Android
             for (int index = 0; index < AppConfig.Sections.Count; index++)
             {
                 string name = AppConfig.Sections[index].Image.Split('/').Last();
-                var tmp = name.Split(new[] { ".png" }, System.StringSplitOptions.None);
-                string str = tmp[0];
+                string resourceName = name.Split(new[] { ".png" }, System.StringSplitOptions.None)[0];
 
 
-                int resourceId = _context.Resources.GetIdentifier(str, "drawable", App.GetContext().PackageName);
+                int resourceId = _context.Resources.GetIdentifier(resourceName, "drawable", App.GetContext().PackageName);
 
                 _imagecache.Add(index, GetImage(resourceId));
             }

@@ -81,7 +81,7 @@ namespace BelleRio.Mobile.Android
             TextView name = view.FindViewById(Resource.Id.Item2) as TextView;
             TextView category = view.FindViewById(Resource.Id.Item3) as TextView;
             name.Text = product.Name;
-            category.Text = product.Category + ((product.ProductType == 2) ? ", " + product.Address1 : "");
+            category.Text = product.Category + ((product.ProductType == DmsProductType.Event) ? ", " + product.Address1 : "");
 
 		    LinearLayout ratingLayout = view.FindViewById(Resource.Id.Item8) as LinearLayout;
             ratingLayout.RemoveAllViews();
@@ -95,7 +95,7 @@ namespace BelleRio.Mobile.Android
                 }
             }
 
-            if (product.ProductType == 2) 
+            if (product.ProductType == DmsProductType.Event) 
             {
                 TextView eventDates = new TextView(context);
                 eventDates.SetTextSize(global::Android.Util.ComplexUnitType.Sp, 12);

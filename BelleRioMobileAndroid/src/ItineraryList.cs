@@ -162,10 +162,10 @@ namespace BelleRio.Mobile.Android
             {
                 // set the icon to that stored in the Section
                 var section = AppConfig.Sections[_itinSectionIndex];
-                var temp = section.Image.Split('/').Last();
+                var fileName = section.Image.Split('/').Last();
 
-                var f = temp.Split(new[] {".png"}, StringSplitOptions.None)[0];
-                var resource = _context.Resources.GetIdentifier(f, "drawable", App.GetContext().PackageName);
+                var resourceName = fileName.Split(new[] {".png"}, StringSplitOptions.None)[0];
+                var resource = _context.Resources.GetIdentifier(resourceName, "drawable", App.GetContext().PackageName);
 
                 using (var rawBitmap = BitmapFactory.DecodeResource(_context.Resources, resource))
                 {

@@ -41,7 +41,6 @@ namespace BelleRio.Mobile.Android
             _infoWindow.TextSize = 14;
             _infoWindow.SetBackgroundDrawable(background);
             
-            MapView.LayoutParams mapParams = new MapView.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent, new GeoPoint(0, 0), MapView.LayoutParams.BottomCenter);
             _infoWindow.Visibility = ViewStates.Gone;
             _infoWindow.Click += (object o, System.EventArgs e) =>
                                      {
@@ -142,8 +141,6 @@ namespace BelleRio.Mobile.Android
 
         public void ShowInfoWindow(GeoPoint center, string title, int productKey)
         {
-            global::Android.GoogleMaps.Projection projection = _map.Projection;
-
             Point screenCoords = new Point();
             _map.Projection.ToPixels(center, screenCoords);
 
@@ -200,10 +197,10 @@ namespace BelleRio.Mobile.Android
             double latSpan = (maxLat / 1E6 - minLat / 1E6);
             double lonSpan = (maxLon / 1E6 - minLon / 1E6);
 
-            double iterations = Math.Max(latSpan, lonSpan);
+            double maxSpan = Math.Max(latSpan, lonSpan);
 
-            if (iterations < 0) iterations = 360 + iterations;
-            else if (iterations == 0) return AppConfig.Settings.MapMaxZoom;
+            if (maxSpan < 0) maxSpan = 360 + maxSpan;
+            else if (maxSpan == 0) return AppConfig.Settings.MapMaxZoom;
             
             var screen = _map.Context.Resources.DisplayMetrics;
             int widthSpec = View.MeasureSpec.MakeMeasureSpec(screen.WidthPixels, MeasureSpecMode.AtMost);
@@ -212,7 +209,7 @@ namespace BelleRio.Mobile.Android
             int widthPix = (latSpan > lonSpan) ? this._map.MeasuredHeight : this._map.MeasuredWidth;
 
             const int tileSize = 256;
-            int result = System.Convert.ToInt32(Math.Floor(Math.Log(widthPix * 360.0 / iterations / tileSize) / Math.Log(2.0)));
+            int result = System.Convert.ToInt32(Math.Floor(Math.Log(widthPix * 360.0 / maxSpan / tileSize) / Math.Log(2.0)));
 
             if (result > AppConfig.Settings.MapMaxZoom)
             {

@@ -69,21 +69,21 @@ namespace BelleRio.Mobile.Android
                 _imageCache.Add(position, image);
             }
 
-            var preIsNotInCache = position - 1;
-            var postIsNotInCache = position + 1;
-            if (position > 0 && !_imageCache.ContainsKey(preIsNotInCache))
+            var previousPosition = position - 1;
+            var nextPosition = position + 1;
+            if (position > 0 && !_imageCache.ContainsKey(previousPosition))
             {
-                _imageCache.Add(preIsNotInCache, getImage(_imageResourceIds.ElementAt(preIsNotInCache), _imageWidth, _imageHeight));
+                _imageCache.Add(previousPosition, getImage(_imageResourceIds.ElementAt(previousPosition), _imageWidth, _imageHeight));
             } 
-            if (position < _imageResourceIds.Count() - 2 && !_imageCache.ContainsKey(postIsNotInCache))
+            if (position < _imageResourceIds.Count() - 2 && !_imageCache.ContainsKey(nextPosition))
             {
-                _imageCache.Add(postIsNotInCache, getImage(_imageResourceIds.ElementAt(postIsNotInCache), _imageWidth, _imageHeight));
+                _imageCache.Add(nextPosition, getImage(_imageResourceIds.ElementAt(nextPosition), _imageWidth, _imageHeight));
             }
 
-            //gets rid of any 'extra' images other than preIsNotInCache or postIsNotInCache
+            //gets rid of any 'extra' images other than previousPosition or nextPosition
             foreach (int i in _imageCache.Keys.ToList())
             {
-                if (!(i >= preIsNotInCache && i <= postIsNotInCache))
+                if (!(i >= previousPosition && i <= nextPosition))
                 {
                     if (_imageCache.ContainsKey(i))
                     {
@@ -127,7 +127,7 @@ namespace BelleRio.Mobile.Android
         {
             var height = (float)options.OutHeight;
             var width = (float)options.OutWidth;
-            double inSampleSize = 1L;
+            double inSampleSize = 1;
 
             if (height > reqHeight || width > reqWidth)
             {

@@ -142,12 +142,12 @@ namespace BelleRio.Mobile.Android
         {
             if (e.Position <= 2)
                 return;
-            var productKey = Convert.ToInt32(e.View.Tag);
+            var offerProductKey = Convert.ToInt32(e.View.Tag);
 
             var intent = new Intent(this.BaseContext, typeof(ProductOfferDetail));
             intent.AddFlags(ActivityFlags.NewTask);
 
-            intent.PutExtra("offerProductKey", productKey);
+            intent.PutExtra("offerProductKey", offerProductKey);
 
             StartActivity(intent);
         }

@@ -43,9 +43,9 @@ namespace BelleRio.Mobile.Android
             if (offer.Image != null)
             {
                 var displaymetrics = _context.Resources.DisplayMetrics;
-                var dpi = displaymetrics.WidthPixels;
+                var width = displaymetrics.WidthPixels;
 
-                var platform = dpi >= AppConfig.Settings.HiResImageThreshold ? "AndroidHQ" : "Android";
+                var platform = width >= AppConfig.Settings.HiResImageThreshold ? "AndroidHQ" : "Android";
 
                 var path = string.Format("/{0}/{1}",
                     AppConfig.Settings.ImageDirectory,
@@ -96,7 +96,7 @@ namespace BelleRio.Mobile.Android
                 name += " - " + Regex.Replace(data.ProductOfferDescription, @"\s+", " ").Trim();
             }
 
-            var pp = new Product(new Stub(data.Product.DMSProductKey, data.Product.DMSProductKey, data.Product.ProductType, name, "", "", data.Product.PrimaryCategoryIfAny, "", data.Product.StarRating, 0, 0, new List<ProductOpening>(), false, data.Product.ListingLevel));
+            var product = new Product(new Stub(data.Product.DMSProductKey, data.Product.DMSProductKey, data.Product.ProductType, name, "", "", data.Product.PrimaryCategoryIfAny, "", data.Product.StarRating, 0, 0, new List<ProductOpening>(), false, data.Product.ListingLevel));
 
 
             var view = convertView ?? _context.LayoutInflater.Inflate(Resource.Layout.ProductListItem, null, false);
@@ -105,7 +105,7 @@ namespace BelleRio.Mobile.Android
             var titleText = view.FindViewById<TextView>(Resource.Id.title_text);
             var text2 = view.FindViewById<TextView>(Resource.Id.text2);
 
-            var itemDisplay = new ProductListRowDisplay(pp, AppConfig.Settings);
+            var itemDisplay = new ProductListRowDisplay(product, AppConfig.Settings);
             titleText.Text = itemDisplay.Row1;
             text2.Text = itemDisplay.Row2;
 

@@ -213,10 +213,10 @@ namespace BelleRio.Mobile.Android {
 					// when the click happens.
 					offerView.Tag = offerProduct.OfferProductKey;
 					offerView.Click += delegate (object sender, EventArgs e) {
-						var viewTag = Convert.ToInt32(((View)sender).Tag);
+						var offerProductKey = Convert.ToInt32(((View)sender).Tag);
 						var intent = new Intent(BaseContext, typeof(ProductOfferDetail));
 						intent.AddFlags(ActivityFlags.NewTask);
-						intent.PutExtra("offerProductKey", viewTag);
+						intent.PutExtra("offerProductKey", offerProductKey);
 						StartActivity(intent);
 					};
 					
@@ -290,12 +290,12 @@ namespace BelleRio.Mobile.Android {
 				// hidden.
 				if (guidePricesLayout.ChildCount == 0)
 				{
-					((LinearLayout) FindViewById(Resource.Id.productDetailGuidePricesLayout)).Visibility = ViewStates.Gone;
+					FindViewById(Resource.Id.productDetailGuidePricesLayout).Visibility = ViewStates.Gone;
 				}
 			}
 			else
 			{
-				((LinearLayout) FindViewById(Resource.Id.productDetailGuidePricesLayout)).Visibility = ViewStates.Gone;
+				FindViewById(Resource.Id.productDetailGuidePricesLayout).Visibility = ViewStates.Gone;
 			}
 
 			// Populate the open dates and times
@@ -329,11 +329,11 @@ namespace BelleRio.Mobile.Android {
 							day.SetPadding(Util.ConvertPixelsToDp(5, this), Util.ConvertPixelsToDp(5, this),
 								Util.ConvertPixelsToDp(100, this), Util.ConvertPixelsToDp(5, this));
 							
-							TextView time2 = new TextView(this);
-							time2.SetPadding(Util.ConvertPixelsToDp(5, this), Util.ConvertPixelsToDp(5, this), 
+							TextView hours = new TextView(this);
+							hours.SetPadding(Util.ConvertPixelsToDp(5, this), Util.ConvertPixelsToDp(5, this), 
 								Util.ConvertPixelsToDp(5, this), Util.ConvertPixelsToDp(5, this));
-							time2.Gravity = GravityFlags.Right;
-							time2.SetTextColor(new global::Android.Graphics.Color(22, 22, 22));
+							hours.Gravity = GravityFlags.Right;
+							hours.SetTextColor(new global::Android.Graphics.Color(22, 22, 22));
 							// The cast binds before the subtraction, so Day 1 gives Sunday and Day
 							// 7 gives Saturday. A value outside 1 to 7 prints as a bare number.
 							day.Text = ((DayOfWeek)time.Day - 1).ToString();
@@ -342,15 +342,15 @@ namespace BelleRio.Mobile.Android {
 							// closed state is shown.
 							if (time.FromTime != 0)
 							{
-								time2.Text = time.FormattedTimeString;
+								hours.Text = time.FormattedTimeString;
 							}
 							else
 							{
-								time2.Text = time.Open ? "OPEN" : "CLOSED";
+								hours.Text = time.Open ? "OPEN" : "CLOSED";
 							}
 							
 							frame.AddView(day);
-							frame.AddView(time2);
+							frame.AddView(hours);
 							openingsLayout.AddView(frame);
 						}
 					}

@@ -139,9 +139,9 @@ namespace BelleRio.Mobile.Android
 
             lock (imagecache)
             {
-                foreach (var fin in imagecache)
+                foreach (var cached in imagecache)
                 {
-                    fin.Value.Recycle();
+                    cached.Value.Recycle();
                 }
                 imagecache.Clear();
             }

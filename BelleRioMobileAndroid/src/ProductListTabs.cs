@@ -96,19 +96,19 @@ namespace BelleRio.Mobile.Android
             spec = _tabhost.NewTabSpec("List");
 
             //// use layout/tab_listview component to display both icon & txt, must use custom view to set icon size
-            var _tabImageOnlyTextViewPickTheMapsEntry = LayoutInflater.From(this).Inflate(Resource.Layout.tab_listview, (ViewGroup)null);
+            var listTabIndicator = LayoutInflater.From(this).Inflate(Resource.Layout.tab_listview, (ViewGroup)null);
 
             //// must center the icon, so need to use layout/tab_listview to get around tab spec restriction
-            _tabImageOnlyTextViewPickTheMapsEntry.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.listview_tab));
+            listTabIndicator.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.listview_tab));
 
-            var listText = (TextView)_tabImageOnlyTextViewPickTheMapsEntry.FindViewById(Resource.Id.itemTextView);
+            var listText = (TextView)listTabIndicator.FindViewById(Resource.Id.itemTextView);
 
             listText.Text = Resources.GetString(Resource.String.ProductListTabText1);
 
             // hack to redraw tab properly
             listText.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.textview_background));
 
-            spec.SetIndicator(_tabImageOnlyTextViewPickTheMapsEntry);
+            spec.SetIndicator(listTabIndicator);
 
             SetupProductList();
             spec.SetContent(Resource.Id.ProductList);
@@ -118,14 +118,14 @@ namespace BelleRio.Mobile.Android
             spec = _tabhost.NewTabSpec("Map");
 
             //// use layout/tab_listview to display both icon & txt
-            var _tabTextViewMap = LayoutInflater.From(this).Inflate(Resource.Layout.tab_listview, (ViewGroup)null);
+            var mapTabIndicator = LayoutInflater.From(this).Inflate(Resource.Layout.tab_listview, (ViewGroup)null);
 
             //// must center the icon, so need to use layout/tab_listview to get around tab spec restriction
-            _tabTextViewMap.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.listview_tab));
+            mapTabIndicator.SetBackgroundDrawable(Resources.GetDrawable(Resource.Drawable.listview_tab));
 
-            _mapText = (TextView)_tabTextViewMap.FindViewById(Resource.Id.itemTextView);
+            _mapText = (TextView)mapTabIndicator.FindViewById(Resource.Id.itemTextView);
             _mapText.Text = Resources.GetString(Resource.String.ProductListTabText2);
-            spec.SetIndicator(_tabTextViewMap);
+            spec.SetIndicator(mapTabIndicator);
 
             _productListMap = GetProductListMap();
             _productListMap.SetBuiltInZoomControls(false);
@@ -412,8 +412,8 @@ namespace BelleRio.Mobile.Android
                     if (filter.ID == "OPENINGS" && !string.IsNullOrWhiteSpace(filterOption.Value))
                     {
 
-                        var t = new DateTime(2001, 1, 1, 0, 0, 0);
-                        var from = t.AddSeconds(Convert.ToDouble(filterOption.Value));
+                        var referenceDate = new DateTime(2001, 1, 1, 0, 0, 0);
+                        var from = referenceDate.AddSeconds(Convert.ToDouble(filterOption.Value));
                         name += " - " + from.ToString("d MMM");
 
                     }

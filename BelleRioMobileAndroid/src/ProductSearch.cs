@@ -46,23 +46,23 @@ namespace BelleRio.Mobile.Android
 				SetContentView(Resource.Layout.productlist);
 				
 				// Get views
-				ListView _productList = FindViewById<ListView>(Resource.Id.productListView);
-				_productList.ItemClick += listview_ItemClick;
+				ListView productList = FindViewById<ListView>(Resource.Id.productListView);
+				productList.ItemClick += listview_ItemClick;
 				
 				// Empty View
 				TextView emptyView = new TextView(this);
 				emptyView.SetPadding(10,10,10,10);
 				emptyView.Text = Resources.GetString(Resource.String.FullSearchNoResults);
-				var _EmptyListWrapper = FindViewById<LinearLayout>(Resource.Id.productListWrapper);
-				_EmptyListWrapper.AddView(emptyView);
-				_productList.EmptyView = emptyView;
+				var emptyListWrapper = FindViewById<LinearLayout>(Resource.Id.productListWrapper);
+				emptyListWrapper.AddView(emptyView);
+				productList.EmptyView = emptyView;
 				
 				// Header
 				Window.SetFeatureInt(WindowFeatures.CustomTitle, Resource.Layout.titlebar);
 				var titleText = (TextView)FindViewById(Resource.Id.appTitle);
 				titleText.Text = Resources.GetString(Resource.String.FullSearchTitle);
 				
-				var _rightButton = (LinearLayout)FindViewById(Resource.Id.titleBarRightContainer);
+				var rightContainer = (LinearLayout)FindViewById(Resource.Id.titleBarRightContainer);
 				var logo = new ImageView(this);
 				logo.SetImageResource(Resource.Drawable.search);
 				logo.Click += (o, e) =>
@@ -70,15 +70,15 @@ namespace BelleRio.Mobile.Android
 						OnSearchRequested();
 					};
 				
-				_rightButton.RemoveAllViews();
-	        	_rightButton.AddView(logo);
+				rightContainer.RemoveAllViews();
+	        	rightContainer.AddView(logo);
 				
 				// Left Container
-				var _leftContainer = (LinearLayout)FindViewById(Resource.Id.titleBarLeftContainer);
-				_leftContainer.RemoveAllViews();
+				var leftContainer = (LinearLayout)FindViewById(Resource.Id.titleBarLeftContainer);
+				leftContainer.RemoveAllViews();
 				
 				// Add back button
-				addBackButton(_leftContainer);
+				addBackButton(leftContainer);
 				
 				// Show the progress dialog
 				_loadingDialog.Show();
@@ -91,7 +91,7 @@ namespace BelleRio.Mobile.Android
 
 						RunOnUiThread(
 							delegate() {
-							_productList.Adapter = _listAdapter;
+							productList.Adapter = _listAdapter;
 							_loadingDialog.Dismiss();
 						});
 				});
