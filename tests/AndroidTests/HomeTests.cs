@@ -3,7 +3,7 @@ using Xunit;
 
 namespace BelleRio.Mobile.Android.Tests
 {
-    /// <summary>Jobs 1, 2 and 7: start, the sections carousel and search.</summary>
+    /// <summary>Start, the sections carousel and search.</summary>
     public class HomeTests : AppTest
     {
         public HomeTests(AppFixture device) : base(device) { }

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace BelleRio.Mobile.Android.Tests
 {
-    /// <summary>Job 8, itineraries, and job 9, offers: the sections that open through their screen loaders.</summary>
+    /// <summary>Itineraries and offers: the sections that open through their screen loaders.</summary>
     public class ItineraryOfferTests : AppTest
     {
         public ItineraryOfferTests(AppFixture device) : base(device) { }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BelleRio.Mobile.Android.Tests
 {
-    /// <summary>Job 10: the OTA update screen that the first start runs, against the DMS stand-in.</summary>
+    /// <summary>The OTA update screen that the first start runs, against the DMS stand-in.</summary>
     public class OtaUpdateTests : AppTest
     {
         public OtaUpdateTests(AppFixture device) : base(device)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BelleRio.Mobile.Android.Tests
 {
-    /// <summary>Job 6, the product detail, and job 11, remote images through the image resizer.</summary>
+    /// <summary>The product detail, and remote images through the image resizer.</summary>
     public class ProductDetailTests : AppTest
     {
         public ProductDetailTests(AppFixture device) : base(device) { }

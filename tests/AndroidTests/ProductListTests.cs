@@ -2,7 +2,7 @@ using Xunit;
 
 namespace BelleRio.Mobile.Android.Tests
 {
-    /// <summary>Jobs 3, 4 and 5: a section's product list, its map and its filters.</summary>
+    /// <summary>A section's product list, its map and its filters.</summary>
     public class ProductListTests : AppTest
     {
         public ProductListTests(AppFixture device) : base(device) { }

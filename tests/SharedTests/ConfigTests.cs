@@ -16,7 +16,7 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
-        public void Job12_ConfigFileThroughTheCachingWrapper()
+        public void ConfigFileThroughTheCachingWrapper()
         {
             var path = Path.GetTempFileName();
             File.WriteAllText(path, @"<Config>
@@ -52,7 +52,7 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
-        public void Job21_LanguageStrings()
+        public void LanguageStrings()
         {
             Assert.Equal("Belle Rio", LanguageResources.Get("ApplicationName"));
             Assert.True(LanguageResources.IsDefined("YouAreHere"));
@@ -65,7 +65,7 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
-        public void Job22_InitialiseDatabaseCopiesOnce()
+        public void InitialiseDatabaseCopiesOnce()
         {
             var source = TestData.CreateDatabase();
             var target = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
@@ -82,7 +82,7 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
-        public void Job20_UserPreferencesSaveAndLoad()
+        public void UserPreferencesSaveAndLoad()
         {
             // Mono reads the home folder once per process: the test keeps and restores any file already there.
             var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "settings.json");

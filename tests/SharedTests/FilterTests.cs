@@ -24,7 +24,7 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
-        public void Job14_DefaultsThenChosenOptionsQueryTheSection()
+        public void DefaultsThenChosenOptionsQueryTheSection()
         {
             new SQLiteHelper(_db).AddProductToItinerary(102);
             FilterHelper.ApplyDefaultFilters(new FilterRetriever(1, _appConfig), 1);

@@ -9,7 +9,7 @@ namespace BelleRio.Mobile.Shared.Tests
         readonly string _db = TestData.CreateDatabase();
 
         [Fact]
-        public void Job15_OffersAndTheirProducts()
+        public void OffersAndTheirProducts()
         {
             var retriever = new SQLiteProductRetriever(_db);
             Assert.Equal(new[] { "Summer deal", "Spa break" }, retriever.GetOffers().Select(o => o.Title));
@@ -60,7 +60,7 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
-        public void Job16_UserItineraryAddRemove()
+        public void UserItineraryAddRemove()
         {
             var db = new SQLiteHelper(_db);
             db.AddProductToItinerary(103);
@@ -73,7 +73,7 @@ namespace BelleRio.Mobile.Shared.Tests
         }
 
         [Fact]
-        public void Job17_SuggestedItinerariesByChannel()
+        public void SuggestedItinerariesByChannel()
         {
             var channels = new[] { "iPBrighton", "DISCHESH", "VisitDorsetiPhone", "WINDAND", "ERTCDroid", "AndroidNGI", "OHIPHONE", "iPBournemouth", "NQYiPhone", "ENiPho", "IOWIPHONE", "CotsAppiPh" };
             var tables = channels.Select(c => new StaticSuggestedItinerariesRetriever(c).GetSuggestedItineraries()).ToList();

@@ -13,7 +13,7 @@ namespace BelleRio.Mobile.Shared.Tests
         static string Names(IEnumerable<Stub> products) => string.Join(",", products.Select(p => p.Name));
 
         [Fact]
-        public void Job13_SectionProductsPageAndMappingStubs()
+        public void SectionProductsPageAndMappingStubs()
         {
             var retriever = Retriever;
             Assert.Equal("Abbey Hotel,Beach Cafe,Concert", Names(retriever.GetProducts(new[] { 1, 2 }, null, 99, new[] { "ALPHAASC" }, null, false, 10, 0)));
