@@ -124,6 +124,8 @@ namespace AndroidHost
         void OnUiThread(Action work)
         {
             Device.UiThreadId = Thread.CurrentThread.ManagedThreadId;
+            var callersContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new Device.UiContext());
             WorkTracker.Track();
             var busyBefore = BusyPoolThreads();
             try
@@ -141,6 +143,10 @@ namespace AndroidHost
             catch (Exception e)
             {
                 _crash = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(callersContext);
             }
         }
 

@@ -83,6 +83,16 @@ namespace Android.Runtime
             }
         }
 
+        // The main thread's synchronization context, as Xamarin.Android gives it: what is posted to it
+        // (Progress<T> reports, say) runs on the UI thread, in the order it was posted.
+        internal sealed class UiContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                Device.Post(() => d(state));
+            }
+        }
+
         internal static void Reset()
         {
             lock (_uiQueue)
